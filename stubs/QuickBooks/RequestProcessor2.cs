@@ -68,7 +68,7 @@ namespace QBXMLRP2Lib {
 		}
 
 		/// <summary>
-		/// Filters by ListID, FullName and NameFilter, pages by MaxReturned with the iterator
+		/// Filters by ListID, FullName and NameFilter (the Contains match that the project sends), pages by MaxReturned with the iterator
 		/// attributes, and keeps only the IncludeRetElement fields when any are named.
 		/// </summary>
 		private static void Query(CompanyFile file, XmlElement rq, XmlElement rs, string type) {
@@ -118,11 +118,7 @@ namespace QBXMLRP2Lib {
 			string filter = CompanyFile.Field(rq, "NameFilter/Name").ToLower();
 			return (ids.Length == 0 || ids.Contains(CompanyFile.Field(record, "ListID")))
 				&& (names.Length == 0 || names.Contains(fullName))
-				&& (CompanyFile.Field(rq, "NameFilter/MatchCriterion") switch {
-					"StartsWith" => fullName.StartsWith(filter),
-					"EndsWith" => fullName.EndsWith(filter),
-					_ => fullName.Contains(filter)
-				});
+				&& fullName.Contains(filter);
 		}
 
 		private static void SetStatus(XmlElement rs, int code, string message) {
