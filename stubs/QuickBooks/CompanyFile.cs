@@ -56,7 +56,7 @@ namespace QuickBooksHost {
 					if (doc.DocumentElement?.Name != "QBCompanyFile")
 						throw new XmlException("not a company file");
 					return Current = new CompanyFile { Path = path, Document = doc };
-				} catch (Exception e) when (!(e is COMException)) {
+				} catch (Exception e) {
 					throw new COMException("Could not open the company file '" + path + "': " + e.Message, CannotOpenFile);
 				}
 			}

@@ -26,10 +26,6 @@ namespace WebService {
 		private static JObject _data;
 
 		public static void Main(string[] args) {
-			if (args.Length != 2) {
-				Console.Error.WriteLine("usage: mono WebService.exe <port> <data.json>");
-				Environment.Exit(2);
-			}
 			_dataPath = args[1];
 			_data = JObject.Parse(File.ReadAllText(_dataPath));
 			HttpListener listener = new();
@@ -98,7 +94,7 @@ namespace WebService {
 				if (!(body[name == "customers" ? "Customer" : "Item"] is JObject upload) || (string)upload["QBDId"] == null)
 					return Error(400, "The body holds no " + name.TrimEnd('s') + " with a QBDId.", out reply);
 				JObject old = records.OfType<JObject>().FirstOrDefault(r => (string)r["QBDId"] == (string)upload["QBDId"]);
-				upload["Id"] = old != null ? old["Id"] : NextId(records, "Id");
+				upload["Id"] = old != null ? old["Id"] : NextId(records);
 				if (old != null)
 					old.Replace(upload);
 				else
@@ -109,8 +105,8 @@ namespace WebService {
 			return 200;
 		}
 
-		private static string NextId(JArray records, string idKey) {
-			return (records.Select(r => int.TryParse((string)r[idKey], out int id) ? id : 0).DefaultIfEmpty(0).Max() + 1).ToString();
+		private static string NextId(JArray records) {
+			return (records.Select(r => int.TryParse((string)r["Id"], out int id) ? id : 0).DefaultIfEmpty(0).Max() + 1).ToString();
 		}
 
 		private static int Error(int status, string text, out JObject reply) {
