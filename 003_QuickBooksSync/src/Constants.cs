@@ -14,6 +14,10 @@ namespace QuickBooksSync
     public class Constants
     {
         public const string cAPP_NAME = "ElroTix QuickBooks Integration";
+        // The application name the program registers with QuickBooks.
+        public const string cRealmName = cAPP_NAME;
+        // The highest qbXML major version the program asks for.
+        public const short minorVersion = 12;
 
         public const string cOWNER_FIELDS = "{02935823-546C-4DDE-B061-C693099BE2AF}";
         public const string cDATE_FORMAT = "MM/dd/yyyy";

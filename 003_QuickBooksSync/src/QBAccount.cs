@@ -15,13 +15,13 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 IAccountQuery p = requestSet.AppendAccountQueryRq();
                 p.ORAccountListQuery.AccountListFilter.ActiveStatus.SetValue(ENActiveStatus.asAll);
                 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IAccountRetList retValue = (IAccountRetList)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (retValue != null)
                 {

@@ -15,7 +15,7 @@ namespace QuickBooksSync {
         public static ICheckRet Add(ref string msg, QBCompany comp, ICreditMemoRet ccRet) {
             ICheckRet providerResult = null;
             try {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 ICheckAdd p = requestSet.AppendCheckAddRq();
                 // The bank side comes from the company default account, not from the credit memo.
@@ -34,7 +34,7 @@ namespace QuickBooksSync {
                 // amount, so the check balances against the applied credit.
                 line.AccountRef.FullName.SetValue(ccRet.ARAccountRef.FullName.GetValue());
                 line.Amount.SetValue(Math.Abs((ccRet.TotalAmount.GetValue())));
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 // Only one request is queued, so the reply is always at index 0; Detail is null
                 // when the add was rejected.
                 ICheckRet retValue = (ICheckRet)msgsetResponse.ResponseList.GetAt(0).Detail;

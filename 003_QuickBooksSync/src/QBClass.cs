@@ -18,12 +18,12 @@ namespace QuickBooksSync {
             
             IClassRet providerResult = null;
             try {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 IClassAdd p = requestSet.AppendClassAddRq();
                 p.Name.SetValue(name);
                 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IClassRet retValue = (IClassRet)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (retValue != null) {
                     return retValue;
@@ -42,13 +42,13 @@ namespace QuickBooksSync {
         public static Hashtable GetAll() {
             Hashtable h = new Hashtable();
             try {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 IClassQuery query = requestSet.AppendClassQueryRq();
                 query.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
                 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IClassRetList responseList = (IClassRetList)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (responseList != null) {
                     for (int i = 0; i < responseList.Count; i++) {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
 using System.Data;
-using QBHelpers.QBCommunication;
+using static QBHelpers.QBCommunication;
 using QuickBooksSync;
 using QBFC13Lib;
 using System.Data.SqlClient;
@@ -23,11 +23,11 @@ namespace QuickBooksSync
         {
             try
             {
-                var requestXMLDoc = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
+                var requestXMLDoc = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
                 requestXMLDoc.Attributes.OnError = ENRqOnError.roeContinue;
                 ICreditMemoQuery creditMemoRq = requestXMLDoc.AppendCreditMemoQueryRq();
                 creditMemoRq.ORTxnQuery.TxnFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.FromTxnDate.SetValue(fromDate);
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestXMLDoc);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestXMLDoc);
                 // Only the first response is read; a failed query yields a null Detail, so the
                 // loop is skipped and hashTrans is left unchanged.
                 ICreditMemoRetList CMResultRet = (ICreditMemoRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
@@ -58,7 +58,7 @@ namespace QuickBooksSync
         {
             try
             {
-                var requestXMLDoc = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
+                var requestXMLDoc = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
                 requestXMLDoc.Attributes.OnError = ENRqOnError.roeContinue;
 
                 ICreditMemoAdd CreditMemoAddRq = requestXMLDoc.AppendCreditMemoAddRq();
@@ -103,7 +103,7 @@ namespace QuickBooksSync
                     itemAdd.CreditMemoLineAdd.SalesTaxCodeRef.FullName.SetValue("Non");
                 }
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestXMLDoc);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestXMLDoc);
 
                 ICreditMemoRet cmRet = (ICreditMemoRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (cmRet != null)
@@ -138,7 +138,7 @@ namespace QuickBooksSync
         {
             try
             {
-                var requestXMLDoc = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
+                var requestXMLDoc = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
                 requestXMLDoc.Attributes.OnError = ENRqOnError.roeContinue;
 
                 IARRefundCreditCardAdd ARRefundCreditCardAddRq = requestXMLDoc.AppendARRefundCreditCardAddRq();
@@ -161,7 +161,7 @@ namespace QuickBooksSync
                 RefundAppliedToTxnAdd.RefundAmount.SetValue(Math.Abs(ccRet.TotalAmount.GetValue()));
                 RefundAppliedToTxnAdd.TxnID.SetValue(ccRet.TxnID.GetValue());
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestXMLDoc);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestXMLDoc);
 
                 IARRefundCreditCardRet cmRet = (IARRefundCreditCardRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (cmRet != null)

@@ -13,13 +13,13 @@ namespace QuickBooksSync {
         /// </summary>
         public static Hashtable GetQBCurrency() {
             try {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 ICurrencyQuery query = requestSet.AppendCurrencyQueryRq();
                 query.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 ICurrencyRetList responseList = (ICurrencyRetList)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (responseList != null) {
                     Hashtable h = new Hashtable();
@@ -43,11 +43,11 @@ namespace QuickBooksSync {
         /// </summary>
         public static bool CheckSetCurrency() {
             try {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 IPreferencesQuery p = requestSet.AppendPreferencesQueryRq();
                 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IPreferencesRet retValue = (IPreferencesRet)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (retValue != null) {
                     if (retValue.MultiCurrencyPreferences.IsMultiCurrencyOn != null) {

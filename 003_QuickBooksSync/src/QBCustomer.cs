@@ -107,14 +107,14 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 ICustomerAdd requestAdd = requestMsgSet.AppendCustomerAddRq();
                 if (!string.IsNullOrEmpty(parentName)) requestAdd.ParentRef.FullName.SetValue(parentName);
                 requestAdd.Name.SetValue(cusName);
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 ICustomerRet retObj = (ICustomerRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (retObj != null)
@@ -146,14 +146,14 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 ICustomerAdd requestAdd = requestMsgSet.AppendCustomerAddRq();
 
                 if (!string.IsNullOrEmpty(customerName)) requestAdd.Name.SetValue(customerName);
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 ICustomerRet retObj = (ICustomerRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (retObj != null)
@@ -234,7 +234,7 @@ namespace QuickBooksSync
                 }
                 else subName = FullyQualifiedName;
 
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 // The parent taken from the colon form is looked up and created on demand. The
@@ -360,7 +360,7 @@ namespace QuickBooksSync
                 if (!string.IsNullOrEmpty(ShipAddress.State)) requestAdd.ShipAddress.State.SetValue(ShipAddress.State);
                 if (!string.IsNullOrWhiteSpace(ShipAddress.PostalCode)) requestAdd.ShipAddress.PostalCode.SetValue(ShipAddress.PostalCode.Trim());
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 ICustomerRet retObj = (ICustomerRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (retObj != null)
@@ -410,7 +410,7 @@ namespace QuickBooksSync
                     {
                         try
                         {
-                            IMsgSetRequest request2MsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                            IMsgSetRequest request2MsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                             // This sets OnError on the first request set, not on request2MsgSet.
                             requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
                             IEntityQuery ePickList = request2MsgSet.AppendEntityQueryRq();
@@ -419,7 +419,7 @@ namespace QuickBooksSync
                             // inspected, and it can be one whose name merely includes subName.
                             ePickList.ORListQuery.ListFilter.ORNameFilter.NameFilter.MatchCriterion.SetValue(ENMatchCriterion.mcContains);
 
-                            IMsgSetResponse response = QBSessionManager.DoRequests(request2MsgSet);
+                            IMsgSetResponse response = QBHelpers.QBCommunication.QBSessionManager.DoRequests(request2MsgSet);
                             IOREntityRetList eleList = (IOREntityRetList)response.ResponseList.GetAt(0).Detail;
                             if (eleList != null && eleList.Count > 0)
                             {
@@ -467,7 +467,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 ICustomerMod requestAdd = requestMsgSet.AppendCustomerModRq();
@@ -484,7 +484,7 @@ namespace QuickBooksSync
                     requestAdd.BillAddress.State.SetValue(string.Empty);
                 }
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 ICustomerRet retObj = (ICustomerRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (retObj != null)
@@ -586,7 +586,7 @@ namespace QuickBooksSync
                     }
                 }
 
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 ICustomerMod requestAdd = requestMsgSet.AppendCustomerModRq();
@@ -701,7 +701,7 @@ namespace QuickBooksSync
                 Log.Add("Customer to update:");
                 Log.Add(requestMsgSet.ToXMLString());
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 ICustomerRet retObj = (ICustomerRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (retObj != null)
@@ -1036,7 +1036,7 @@ namespace QuickBooksSync
 
                 List<CustomerNote> notes = new List<CustomerNote>();
 
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 bool iteratorRemainingCount = true;
@@ -1057,15 +1057,15 @@ namespace QuickBooksSync
                     requestCus.ORCustomerListQuery.CustomerListFilter.MaxReturned.SetValue(50);
                     if (bFirst){
                         bFirst = false;
-                        requestCus.iterator.SetValue(ENiterator.itrStart);
+                        requestCus.iterator.SetValue(ENiterator.itStart);
                     }
                     else
                     {
-                        requestCus.iterator.SetValue(ENiterator.itrContinue);
+                        requestCus.iterator.SetValue(ENiterator.itContinue);
                         requestCus.iteratorID.SetValue(iteratorID);
                     }
 
-                    IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                    IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                     // The loop ends when a page returns no list. An empty list that still has an
                     // iterator keeps looping.
@@ -1140,12 +1140,12 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 IPreferencesQuery preference = requestMsgSet.AppendPreferencesQueryRq();
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 IPreferencesRet preferenceRet = (IPreferencesRet)responseMsgSet?.ResponseList?.GetAt(0)?.Detail;
 

@@ -51,7 +51,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 // With roeStop, processing halts at the first failing request. Each method sends
                 // only one request, so only a non-null Detail on response zero counts as success.
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
@@ -73,7 +73,7 @@ namespace QuickBooksSync
                 // The Taxable code from the company settings is always set, with no empty check,
                 // unlike the optional discount account above.
                 itemDiscountAdd.SalesTaxCodeRef.ListID.SetValue(comp.Taxable);
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 // Detail is null when the request failed. In that case the code falls through to
                 // logging the request XML and the status message.
                 IItemDiscountRet ret = (IItemDiscountRet)responseMsgSet.ResponseList.GetAt(0).Detail;
@@ -103,7 +103,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemDiscountMod itemDiscountMod = requestMsgSet.AppendItemDiscountModRq();
                 if (!String.IsNullOrEmpty(Name))
@@ -118,7 +118,7 @@ namespace QuickBooksSync
                 if (Price > 0) itemDiscountMod.ORDiscountRate.DiscountRate.SetValue(Math.Round(Price, 2));
                 itemDiscountMod.SalesTaxCodeRef.ListID.SetValue(comp.Taxable);
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemDiscountRet ret = (IItemDiscountRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -146,7 +146,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemNonInventoryAdd itemNonInventoryAdd = requestMsgSet.AppendItemNonInventoryAddRq();
                 if (!String.IsNullOrEmpty(Name))
@@ -174,7 +174,7 @@ namespace QuickBooksSync
                     else msgErr = "Can not update Price equals 0.";
                     itemNonInventoryAdd.ORSalesPurchase.SalesOrPurchase.AccountRef.ListID.SetValue(comp.NonInventoryIncomeAccount);
                 }
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemNonInventoryRet ret = (IItemNonInventoryRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -201,7 +201,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemNonInventoryMod itemNonInventoryMod = requestMsgSet.AppendItemNonInventoryModRq();
                 if (!String.IsNullOrEmpty(ListID))
@@ -234,7 +234,7 @@ namespace QuickBooksSync
                         msgErr = "Can not update Price equals 0.";
                     }
                 }
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemNonInventoryRet ret = (IItemNonInventoryRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -261,7 +261,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemServiceAdd itemServiceAdd = requestMsgSet.AppendItemServiceAddRq();
                 if (!String.IsNullOrEmpty(Name))
@@ -288,7 +288,7 @@ namespace QuickBooksSync
                     else msgErr = "Can not update Price equals 0.";
                     itemServiceAdd.ORSalesPurchase.SalesOrPurchase.AccountRef.ListID.SetValue(comp.ServiceIncomeAccount);
                 }
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemServiceRet ret = (IItemServiceRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -315,7 +315,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemServiceMod itemServiceMod = requestMsgSet.AppendItemServiceModRq();
                 if (!String.IsNullOrEmpty(ListID))
@@ -339,7 +339,7 @@ namespace QuickBooksSync
                     if (Price > 0) itemServiceMod.ORSalesPurchaseMod.SalesOrPurchaseMod.ORPrice.Price.SetValue(Math.Round(Price, 2));
                     else msgErr = "Can not update Price equals 0.";
                 }
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemServiceRet ret = (IItemServiceRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -367,7 +367,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemInventoryAdd itemInventoryAdd = requestMsgSet.AppendItemInventoryAddRq();
                 itemInventoryAdd.AssetAccountRef.ListID.SetValue(comp.AssetAccount);
@@ -390,7 +390,7 @@ namespace QuickBooksSync
                 if (QuantityOnHand > 0) itemInventoryAdd.QuantityOnHand.SetValue(Math.Round(QuantityOnHand, 2));
                 if (Price > 0) itemInventoryAdd.SalesPrice.SetValue(Math.Round(Price, 2));
                 if (Cost > 0) itemInventoryAdd.PurchaseCost.SetValue(Math.Round(Cost, 2));
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemInventoryRet ret = (IItemInventoryRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -418,7 +418,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemInventoryMod itemInventoryMod = requestMsgSet.AppendItemInventoryModRq();
                 if (!String.IsNullOrEmpty(ListID))
@@ -435,7 +435,7 @@ namespace QuickBooksSync
                 // other item types.
                 if (Price > 0) itemInventoryMod.SalesPrice.SetValue(Math.Round(Price, 2)); else msgErr = "Cannot update Price equals 0.";
                 if (Cost > 0) itemInventoryMod.PurchaseCost.SetValue(Math.Round(Cost, 2)); else msgErr = "Cannot update Cost equals 0.";
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemInventoryRet ret = (IItemInventoryRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -462,7 +462,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemSalesTaxAdd itemSalesTaxAdd = requestMsgSet.AppendItemSalesTaxAddRq();
                 if (!String.IsNullOrEmpty(Name))
@@ -472,7 +472,7 @@ namespace QuickBooksSync
                 }
                 if (!String.IsNullOrEmpty(Description)) itemSalesTaxAdd.ItemDesc.SetValue(Description);
                 if (Price > 0) itemSalesTaxAdd.TaxRate.SetValue(Price);
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemSalesTaxRet ret = (IItemSalesTaxRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -499,7 +499,7 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 IItemSalesTaxMod itemSalesTaxMod = requestMsgSet.AppendItemSalesTaxModRq();
                 if (!String.IsNullOrEmpty(ListID))
@@ -512,7 +512,7 @@ namespace QuickBooksSync
                 }
                 if (!String.IsNullOrEmpty(Description)) itemSalesTaxMod.ItemDesc.SetValue(Description);
                 if (Price > 0) itemSalesTaxMod.TaxRate.SetValue(Price);
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemSalesTaxRet ret = (IItemSalesTaxRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (ret != null)
                 {
@@ -541,7 +541,7 @@ namespace QuickBooksSync
             try
             {
                 System.Collections.Generic.List<QBItem> list = new System.Collections.Generic.List<QBItem>();
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 Boolean bStatus = true;
                 Boolean firstTime = true;
@@ -567,7 +567,7 @@ namespace QuickBooksSync
                         itemQuery.iterator.SetValue(ENiterator.itContinue);
                         itemQuery.iteratorID.SetValue(iteratorID);
                     }
-                    IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                    IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                     IORItemRetList detail = (IORItemRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
                     if (detail != null)
                     {
@@ -646,7 +646,7 @@ namespace QuickBooksSync
                 {
                     ItemName = ItemName.Substring(0, 31);
                 }
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
 
                 // Two queries go out in one message. The first is a contains-match over active and
@@ -658,7 +658,7 @@ namespace QuickBooksSync
                 itemQuery.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asAll);
                 IItemQuery itemQuery1 = requestMsgSet.AppendItemQueryRq();
                 itemQuery1.ORListQuery.FullNameList.Add(ItemName);
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 IORItemRetList detail = (IORItemRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (detail != null)
@@ -851,7 +851,7 @@ namespace QuickBooksSync
                 QBItemSyncedList = QBItemSynced.GetQBItemSynced();
 
                 Hashtable ItemList = new Hashtable();
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
                 Boolean bStatus = true;
                 Boolean firstTime = true;
@@ -872,7 +872,7 @@ namespace QuickBooksSync
                         itemQuery.iterator.SetValue(ENiterator.itContinue);
                         itemQuery.iteratorID.SetValue(iteratorID);
                     }
-                    IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                    IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                     IORItemRetList detail = (IORItemRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
                     if (detail != null)
                     {
@@ -1058,7 +1058,7 @@ namespace QuickBooksSync
                 Log.Add("GetItemSalesTaxs()");
                 Hashtable ListName = new Hashtable();
 
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
 
                 IItemSalesTaxQuery itemSalesTaxQuery = requestMsgSet.AppendItemSalesTaxQueryRq();
@@ -1066,7 +1066,7 @@ namespace QuickBooksSync
                 IItemSalesTaxGroupQuery itemSalesTaxGroupQuery = requestMsgSet.AppendItemSalesTaxGroupQueryRq();
                 itemSalesTaxGroupQuery.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
 
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 IItemSalesTaxRetList detail = (IItemSalesTaxRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (detail != null)
                 {
@@ -1129,12 +1129,12 @@ namespace QuickBooksSync
             try
             {
                 Hashtable ListName = new Hashtable();
-                IMsgSetRequest requestMsgSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
 
                 IItemDiscountQuery itemQuery = requestMsgSet.AppendItemDiscountQueryRq();
                 itemQuery.ORListQueryWithOwnerIDAndClass.ListWithClassFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
-                IMsgSetResponse responseMsgSet = QBSessionManager.DoRequests(requestMsgSet);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 IItemDiscountRetList detail = (IItemDiscountRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (detail != null)

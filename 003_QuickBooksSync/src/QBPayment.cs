@@ -41,7 +41,7 @@ namespace QuickBooksSync
             IReceivePaymentRet ret = null;
             try
             {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 IReceivePaymentAdd rp = requestSet.AppendReceivePaymentAddRq();
                 string FullName = "";
@@ -219,7 +219,7 @@ namespace QuickBooksSync
                     rp.ARAccountRef.ListID.SetValue(ARAcount);
 
                 // Send Receive Payment Request
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IResponse response = msgsetResponse.ResponseList.GetAt(0);
 
                 // Get Response of Receive Payment

@@ -17,12 +17,12 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 IPaymentMethodQuery query = requestSet.AppendPaymentMethodQueryRq();
                 query.ORPaymentMethodListQuery.PaymentMethodListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IPaymentMethodRetList responseList = (IPaymentMethodRetList)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (responseList != null)
                 {
@@ -61,7 +61,7 @@ namespace QuickBooksSync
             IPaymentMethodRet providerResult = null;
             try
             {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 IPaymentMethodAdd paymentMethod = requestSet.AppendPaymentMethodAddRq();
                  
@@ -70,7 +70,7 @@ namespace QuickBooksSync
                 // type.
                 paymentMethod.PaymentMethodType.SetValue(ENPaymentMethodType.pmtOther);
 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IPaymentMethodRet retValue = (IPaymentMethodRet)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (retValue != null)
                 {

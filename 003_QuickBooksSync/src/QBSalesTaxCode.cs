@@ -16,12 +16,12 @@ namespace QuickBooksSync
         {
             try
             {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 ISalesTaxCodeQuery query = requestSet.AppendSalesTaxCodeQueryRq();
                 query.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 ISalesTaxCodeRetList responseList = (ISalesTaxCodeRetList)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (responseList != null)
                 {
@@ -45,12 +45,12 @@ namespace QuickBooksSync
             {
                 Log.Add("GetTaxCodes()");
                 Hashtable h = new Hashtable();
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 ISalesTaxCodeQuery query = requestSet.AppendSalesTaxCodeQueryRq();
                 query.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 ISalesTaxCodeRetList responseList = (ISalesTaxCodeRetList)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (responseList != null)
                 {
@@ -80,14 +80,14 @@ namespace QuickBooksSync
             try {
                 if (Name.Length > 3) return null;
 
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
                 ISalesTaxCodeAdd taxCode = requestSet.AppendSalesTaxCodeAddRq();
                 taxCode.Name.SetValue(Name);
                 // New codes are always created as taxable.
                 taxCode.IsTaxable.SetValue(true);                
                 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 ISalesTaxCodeRet providerResult = (ISalesTaxCodeRet)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (providerResult != null)
                 {                    

@@ -13,13 +13,13 @@ namespace QuickBooksSync {
         /// </summary>
         public static Hashtable GetQBTerms() {
             try {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 ITermsQuery query = requestSet.AppendTermsQueryRq();
                 query.ORListQuery.ListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
                 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IORTermsRetList responseList = (IORTermsRetList)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (responseList != null) {
                     Hashtable h = new Hashtable();
@@ -43,14 +43,14 @@ namespace QuickBooksSync {
             
             IStandardTermsRet providerResult = null;
             try {
-                IMsgSetRequest requestSet = QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
+                IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
 
                 IStandardTermsAdd p = requestSet.AppendStandardTermsAddRq();
                 p.Name.SetValue(TermName);
                 p.StdDueDays.SetValue(1);
 
-                IMsgSetResponse msgsetResponse = QBSessionManager.DoRequests(requestSet);
+                IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IStandardTermsRet providerRet = (IStandardTermsRet)msgsetResponse.ResponseList.GetAt(0).Detail;
                 if (providerRet != null) {
                     return providerRet;

@@ -62,9 +62,34 @@ namespace QuickBooksHost {
 			}
 		}
 
-		/// <summary>The records of one type, in file order.</summary>
-		public IEnumerable<XmlElement> Records(string type) {
-			return Document.DocumentElement.ChildNodes.OfType<XmlElement>().Where(e => e.Name == type);
+		/// <summary>The records of one type or kind (see Kind), in file order.</summary>
+		public IEnumerable<XmlElement> Records(string kind) {
+			return Document.DocumentElement.ChildNodes.OfType<XmlElement>().Where(e => e.Name == kind || Kind(e.Name) == kind);
+		}
+
+		/// <summary>
+		/// The kind a record type belongs to, whose records share one name list and answer one query:
+		/// Item (ItemService, ItemInventory, ...), Entity (Customer, Vendor, Employee, OtherName) and
+		/// Terms (StandardTerms, DateDrivenTerms); any other type is its own kind.
+		/// </summary>
+		public static string Kind(string type) {
+			if (type.StartsWith("Item"))
+				return "Item";
+			if (type is "Customer" or "Vendor" or "Employee" or "OtherName")
+				return "Entity";
+			return type.EndsWith("Terms") ? "Terms" : type;
+		}
+
+		/// <summary>A new ListID, TxnID or TxnLineID: the next number after the highest in the file, then the time.</summary>
+		public string NewId() {
+			long last = Document.SelectNodes("//ListID|//TxnID|//TxnLineID").Cast<XmlNode>()
+				.Select(n => long.TryParse(n.InnerText.Split('-')[0], System.Globalization.NumberStyles.HexNumber, null, out long v) ? v : 0)
+				.DefaultIfEmpty(0).Max();
+			return (last + 1).ToString("X8") + "-" + DateTimeOffset.Now.ToUnixTimeSeconds();
+		}
+
+		public void Save() {
+			Document.Save(Path);
 		}
 
 		/// <summary>The text of a record's field along "A/B", or "" when it is absent.</summary>
