@@ -108,9 +108,7 @@ namespace QuickBooksHost {
 			string name = NameOf(record).ToLower();
 			if (named.Length > 0)
 				return named.Contains(name) || named.Contains(IdOf(record).ToLower()) || named.Contains(CompanyFile.Field(record, "RefNumber").ToLower());
-			string status = CompanyFile.Field(rq, "ActiveStatus");
-			bool active = CompanyFile.Field(record, "IsActive") != "false";
-			return (status == "All" || active == (status != "InactiveOnly"))
+			return (CompanyFile.Field(rq, "ActiveStatus") == "All" || CompanyFile.Field(record, "IsActive") != "false")
 				&& name.Contains(CompanyFile.Field(rq, "NameFilter/Name").ToLower())
 				&& NotBefore(record, "TimeModified", CompanyFile.Field(rq, "FromModifiedDate"))
 				&& NotBefore(record, "TxnDate", CompanyFile.Field(rq, "TxnDateRangeFilter/FromTxnDate"));
