@@ -68,15 +68,20 @@ namespace QuickBooksSync.Tests {
 		}
 
 		[Fact]
-		public void ItemsSyncedSinceTheirLastChangeAreLeftOut() {
-			string synced = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QBCompany", "ItemSynced.xml");
+		public void CustomersAndItemsSyncedSinceTheirLastChangeAreLeftOut() {
+			string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QBCompany");
+			string shipped = File.ReadAllText(Path.Combine(folder, "CustomerSynced.xml"));
 			try {
+				QBCustomerSynced.Save(new QBCustomerSynced { QBID = "30000001-1", SyncedDate = DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss") });
+				Assert.Equal(new[] { "30000002-1", "30000003-1" }, QBCustomer.GetQBCustomers().Keys.Cast<string>().OrderBy(k => k));
+
 				QBItemSynced.Save(new QBItemSynced { QBID = "40000001-1", SyncedDate = DateTime.Now.ToString() });
 				Hashtable items = QBItem.GetQBItems();
 				Assert.Equal(new[] { "40000002-1", "40000003-1" }, items.Keys.Cast<string>().OrderBy(k => k));
 				Assert.Equal(12.5, ((QBItem)items["40000002-1"]).Price);
 			} finally {
-				File.Delete(synced);
+				File.WriteAllText(Path.Combine(folder, "CustomerSynced.xml"), shipped);
+				File.Delete(Path.Combine(folder, "ItemSynced.xml"));
 			}
 		}
 
