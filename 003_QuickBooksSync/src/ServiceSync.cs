@@ -114,12 +114,6 @@ namespace QuickBooksSync
         /// </summary>
         public static string UploadCustomerNote(ref string resp, string url, CustomerNote note)
         {
-            if (note == null)
-            {
-                resp = "No customer note to send.";
-                return resp;
-            }
-
             return Post(ref resp, url, "customernotes", JsonConvert.SerializeObject(note)) ? "Success" : resp;
         }
 
@@ -156,12 +150,6 @@ namespace QuickBooksSync
         /// </summary>
         private static string Send(ref string err, string url, string path, string query, string json)
         {
-            if (string.IsNullOrEmpty(url))
-            {
-                err = "No web-service URL is set for this company.";
-                return null;
-            }
-
             string address = url.TrimEnd('/') + "/" + path;
             try
             {

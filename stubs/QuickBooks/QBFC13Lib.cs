@@ -39,7 +39,7 @@ namespace QBFC13Lib {
 		private bool _session;
 
 		/// <summary>The qbXML versions this host speaks, oldest first.</summary>
-		public Array QBXMLVersionsForSession => Enumerable.Range(1, 13).Select(v => v + ".0").ToArray();
+		public Array QBXMLVersionsForSession => Enumerable.Range(1, Requests.HighestVersion).Select(v => v + ".0").ToArray();
 
 		public void OpenConnection2(string appID, string appName, ENConnectionType connType) {
 		}

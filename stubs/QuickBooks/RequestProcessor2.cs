@@ -15,7 +15,7 @@ namespace QBXMLRP2Lib {
 		private readonly HashSet<string> _tickets = new();
 
 		/// <summary>The highest qbXML version this host speaks.</summary>
-		public short MajorVersion => 13;
+		public short MajorVersion => Requests.HighestVersion;
 		public short MinorVersion => 0;
 
 		public void OpenConnection2(string appId, string appName, QBXMLRPConnectionType connType) {

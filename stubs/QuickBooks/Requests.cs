@@ -27,6 +27,9 @@ namespace QuickBooksHost {
 		/// <summary>Records not yet sent, by iteratorID; the host keeps them across connections.</summary>
 		private static readonly Dictionary<string, List<XmlElement>> _iterators = new();
 
+		/// <summary>The highest qbXML version this host speaks.</summary>
+		public const short HighestVersion = 13;
+
 		private static readonly string[] Transactions = { "Invoice", "ReceivePayment", "CreditMemo", "Check", "ARRefundCreditCard" };
 
 		/// <summary>A request the host refuses, with its qbXML status code.</summary>
@@ -228,17 +231,14 @@ namespace QuickBooksHost {
 			double rate = taxItem == null ? 0 : Number(taxItem, "TaxRate", 0);
 			double tax = Math.Round(taxable * rate / 100, 2);
 			SetField(txn, "Subtotal", Money(subtotal));
-			SetField(txn, "SalesTaxPercentage", rate.ToString(CultureInfo.InvariantCulture));
 			SetField(txn, "SalesTaxTotal", Money(tax));
 			if (txn.Name == "CreditMemo") {
 				SetField(txn, "TotalAmount", Money(subtotal + tax));
-				SetField(txn, "CreditRemaining", Money(subtotal + tax));
 				return;
 			}
 			double balance = subtotal + tax + Number(txn, "AppliedAmount", 0);
 			SetField(txn, "AppliedAmount", Money(Number(txn, "AppliedAmount", 0)));
 			SetField(txn, "BalanceRemaining", Money(balance));
-			SetField(txn, "IsPaid", balance <= 0 ? "true" : "false");
 		}
 
 		/// <summary>Lowers the balance of each invoice that a payment is applied to.</summary>
