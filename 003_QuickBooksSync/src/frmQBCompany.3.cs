@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Logs;
 using System.Threading;
 using Newtonsoft.Json.Linq;
-using ElroTixQB.QBCommon;
 
 namespace QuickBooksSync
 {
@@ -34,7 +33,7 @@ namespace QuickBooksSync
                         // The progress dialog runs on its own thread so it stays responsive while
                         // this thread is busy in the loop. The finally block closes it on every
                         // path, including exceptions.
-                        Thread t = new Thread(new ThreadStart(this.ShowProgress));
+                        Thread t = new Thread(frmQBCompany.ShowProgress);
                         t.Start();
                         // Tax items, tax codes, currencies and the multicurrency and
                         // customer-tax-code settings are read from the company file once per
@@ -261,7 +260,7 @@ namespace QuickBooksSync
                     if (dgvItems.Rows.Count > 0)
                     {
                         progress.label1.Text = "Importing ..";
-                        Thread t = new Thread(new ThreadStart(this.ShowProgress));
+                        Thread t = new Thread(frmQBCompany.ShowProgress);
                         t.Start();
 
                         // Records whether any row was checked, so the user can be warned after the
@@ -826,7 +825,7 @@ namespace QuickBooksSync
                     if (dgvQBCustomer.Rows.Count > 0)
                     {
                         progress.label1.Text = "Uploading ..";
-                        Thread t = new Thread(new ThreadStart(this.ShowProgress));
+                        Thread t = new Thread(frmQBCompany.ShowProgress);
                         t.Start();
                         for (int i = 0; i < dgvQBCustomer.Rows.Count; i++)
                         {
@@ -976,7 +975,7 @@ namespace QuickBooksSync
                     if (dgvQBItems.Rows.Count > 0)
                     {
                         progress.label1.Text = "Uploading ..";
-                        Thread t = new Thread(new ThreadStart(this.ShowProgress));
+                        Thread t = new Thread(frmQBCompany.ShowProgress);
                         t.Start();
                         for (int i = 0; i < dgvQBItems.Rows.Count; i++)
                         {
@@ -1039,7 +1038,7 @@ namespace QuickBooksSync
                     if (dgvCustomerNote.Rows.Count > 0)
                     {
                         progress.label1.Text = "Uploading ..";
-                        Thread t = new Thread(new ThreadStart(this.ShowProgress));
+                        Thread t = new Thread(frmQBCompany.ShowProgress);
                         t.Start();
 
                         if (listCustomerNote != null || listCustomerNote.Count > 0)

@@ -1,11 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using CactusControls.Forms;
-using CactusControls.Helpers;
-using QBCDK.QBDataTypes;
-using QBCDK.QBHelpers;
-using CactusControls.Helpers.Web;
 using System.Threading;
 
 namespace QuickBooksSync

@@ -7,8 +7,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using QuickBooksSync.Entities;
-using QuickBooksSync.Properties;
 using QBCommon = QBHelpers.QBCommunication;
 using System.Threading;
 using System.Diagnostics;
@@ -291,7 +289,11 @@ namespace QuickBooksSync
 	        catch{}
         }
 
-        public static Progress progress;
+        /// <summary>
+        /// One shared instance for the whole form type, so every caller reports into the same
+        /// progress state.
+        /// </summary>
+        public static Progress progress = new Progress();
         private void frmQBCompany_Load(object sender, EventArgs e)
         {
             try
@@ -574,7 +576,6 @@ namespace QuickBooksSync
                     QBCommon.InitManager(Constants.cRealmName);
 
                     Constants.cQBCountry = "";
-                    QBRegistration qbRegistrationOne = new QBRegistration(Constants.cRealmName, null, "{00000000-0000-0000-0000-000000000000}", null, null, null);
 
                     // This only checks that a session manager object exists; no connection is
                     // opened here, so GetCurrentCompanyFileName can still throw, which the outer

@@ -21,6 +21,10 @@ namespace QBFC13Lib {
 	public enum ENiterator { itStart, itContinue }
 	public enum ENMatchCriterion { mcContains }
 	public enum ENPaymentMethodType { pmtOther }
+	public enum ENAccountType {
+		atAccountsPayable, atAccountsReceivable, atBank, atCostOfGoodsSold, atCreditCard, atEquity, atExpense, atFixedAsset,
+		atIncome, atLongTermLiability, atNonPosting, atOtherAsset, atOtherCurrentAsset, atOtherCurrentLiability, atOtherExpense, atOtherIncome
+	}
 
 	public interface IQBSessionManager {
 		Array QBXMLVersionsForSession { get; }
@@ -692,6 +696,7 @@ namespace QBFC13Lib {
 	}
 
 	public class IAccountRet : ListRet {
+		public Field<ENAccountType> AccountType => Value<ENAccountType>("AccountType");
 	}
 
 	public class IClassRet : ListRet {
@@ -705,6 +710,7 @@ namespace QBFC13Lib {
 	}
 
 	public class ISalesTaxCodeRet : ListRet {
+		public Field<bool> IsTaxable => Value<bool>("IsTaxable");
 	}
 
 	public class IStandardTermsRet : ListRet {

@@ -17,7 +17,7 @@ namespace QuickBooksSync.Tests {
 	/// The two stand-ins for one test: a fresh copy of Sample.qbw opened as the company dialog opens
 	/// a company file, and the web service on a free port of 127.0.0.1 serving a fresh copy of
 	/// Sample.json; Company points at both, with the sample file's accounts and tax codes. The
-	/// program's lookup tables start empty, as when it starts.
+	/// program's lookup tables and sync records start empty, as when it is new.
 	/// </summary>
 	public sealed class StandIns : IDisposable {
 		private readonly Process _service;
@@ -51,6 +51,9 @@ namespace QuickBooksSync.Tests {
 			Constants.HashQBItemsSalesTax = new Hashtable();
 			Constants.HashQBSalesTaxCode = new Hashtable();
 			Constants.HashQBPaymentMethod = new Hashtable();
+			File.WriteAllText(Path.Combine(dir, "QBCompany", "CustomerSynced.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Customers />");
+			File.Delete(Path.Combine(dir, "QBCompany", "ItemSynced.xml"));
+			File.Delete(Path.Combine(dir, "QBCompany", "CustomerNoteSynced.xml"));
 
 			File.Copy(Path.Combine(dir, "Sample.json"), _dataFile);
 			TcpListener free = new(IPAddress.Loopback, 0);
