@@ -2,7 +2,6 @@ using QBFC13Lib;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -69,36 +68,24 @@ namespace QuickBooksSync.Tests {
 
 		[Fact]
 		public void CustomersAndItemsSyncedSinceTheirLastChangeAreLeftOut() {
-			string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QBCompany");
-			string shipped = File.ReadAllText(Path.Combine(folder, "CustomerSynced.xml"));
-			try {
-				QBCustomerSynced.Save(new QBCustomerSynced { QBID = "30000001-1", SyncedDate = DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss") });
-				Assert.Equal(new[] { "30000002-1", "30000003-1" }, QBCustomer.GetQBCustomers().Keys.Cast<string>().OrderBy(k => k));
+			QBCustomerSynced.Save(new QBCustomerSynced { QBID = "30000001-1", SyncedDate = DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss") });
+			Assert.Equal(new[] { "30000002-1", "30000003-1" }, QBCustomer.GetQBCustomers().Keys.Cast<string>().OrderBy(k => k));
 
-				QBItemSynced.Save(new QBItemSynced { QBID = "40000001-1", SyncedDate = DateTime.Now.ToString() });
-				Hashtable items = QBItem.GetQBItems();
-				Assert.Equal(new[] { "40000002-1", "40000003-1" }, items.Keys.Cast<string>().OrderBy(k => k));
-				Assert.Equal(12.5, ((QBItem)items["40000002-1"]).Price);
-			} finally {
-				File.WriteAllText(Path.Combine(folder, "CustomerSynced.xml"), shipped);
-				File.Delete(Path.Combine(folder, "ItemSynced.xml"));
-			}
+			QBItemSynced.Save(new QBItemSynced { QBID = "40000001-1", SyncedDate = DateTime.Now.ToString() });
+			Hashtable items = QBItem.GetQBItems();
+			Assert.Equal(new[] { "40000002-1", "40000003-1" }, items.Keys.Cast<string>().OrderBy(k => k));
+			Assert.Equal(12.5, ((QBItem)items["40000002-1"]).Price);
 		}
 
 		[Fact]
 		public void CustomerNotesAreListedUntilTheyAreSynced() {
-			string synced = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QBCompany", "CustomerNoteSynced.xml");
-			try {
-				List<CustomerNote> notes = QBCustomer.GetQBCustomerNotes();
-				CustomerNote note = Assert.Single(notes);
-				Assert.Equal("1|30000003-1", note.QBDID);
-				Assert.Equal("Deliveries before noon only.", note.Note);
+			List<CustomerNote> notes = QBCustomer.GetQBCustomerNotes();
+			CustomerNote note = Assert.Single(notes);
+			Assert.Equal("1|30000003-1", note.QBDID);
+			Assert.Equal("Deliveries before noon only.", note.Note);
 
-				CustomerNoteSynced.Save(new CustomerNoteSynced { QBID = note.QBDID, Notes = note.Note });
-				Assert.Empty(QBCustomer.GetQBCustomerNotes());
-			} finally {
-				File.Delete(synced);
-			}
+			CustomerNoteSynced.Save(new CustomerNoteSynced { QBID = note.QBDID, Notes = note.Note });
+			Assert.Empty(QBCustomer.GetQBCustomerNotes());
 		}
 	}
 }
