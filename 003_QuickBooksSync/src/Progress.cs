@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace QuickBooksSync
@@ -12,12 +13,15 @@ namespace QuickBooksSync
         public Label label1;
 
         private readonly object _lock = new object();
+        // Held for a whole showing, so the next one waits until this window is off screen.
+        private readonly object _showing = new object();
         // Inside ShowDialog, and on screen while inside it.
         private bool _isShowing = false;
         private bool _isShown = false;
-        // ExitDialog came before this showing was on screen, which closes it once it is.
+        // ExitDialog has closed this showing, or closes it once it is on screen.
         private bool _isExitPending = false;
-        // When ExitDialog last found no showing: the worker thread may not have reached ShowDialog yet.
+        // When ExitDialog last found no showing left to close: the worker thread of the next one may
+        // not have reached ShowDialog yet.
         private DateTime _exitWithoutShowing = DateTime.MinValue;
 
         public Progress()
@@ -55,26 +59,38 @@ namespace QuickBooksSync
 
         public new DialogResult ShowDialog()
         {
-            lock (_lock)
-            {
-                _isShowing = true;
-                _isExitPending = DateTime.Now - _exitWithoutShowing < TimeSpan.FromSeconds(2);
-                _exitWithoutShowing = DateTime.MinValue;
-            }
-            try
-            {
-                return base.ShowDialog();
-            }
-            finally
+            lock (_showing)
             {
                 lock (_lock)
                 {
-                    _isShowing = false;
-                    _isShown = false;
+                    _isShowing = true;
+                    _isExitPending = DateTime.Now - _exitWithoutShowing < TimeSpan.FromSeconds(2);
+                    _exitWithoutShowing = DateTime.MinValue;
                 }
-                // The window belongs to this worker thread, which ends now; the next ShowDialog
-                // makes a new one on its own thread.
-                DestroyHandle();
+                try
+                {
+                    // Modal to this worker thread alone, as ShowDialog is on Windows. Mono's
+                    // ShowDialog disables the windows of every thread, and a disabled form ignores
+                    // Close, so a form that the UI thread closes meanwhile would stay open.
+                    Show();
+                    while (Visible)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(20);
+                    }
+                    return DialogResult;
+                }
+                finally
+                {
+                    lock (_lock)
+                    {
+                        _isShowing = false;
+                        _isShown = false;
+                    }
+                    // The window belongs to this worker thread, which ends now; the next
+                    // ShowDialog makes a new one on its own thread.
+                    DestroyHandle();
+                }
             }
         }
 
@@ -89,6 +105,14 @@ namespace QuickBooksSync
             }
         }
 
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            // Hidden, not disposed: ShowProgress shows the one shared window again.
+            e.Cancel = true;
+            Hide();
+        }
+
         /// <summary>
         /// Closes the window from any thread, also one that is only about to be shown.
         /// </summary>
@@ -96,10 +120,12 @@ namespace QuickBooksSync
         {
             lock (_lock)
             {
-                if (_isShown)
-                    BeginInvoke(new MethodInvoker(Close));
-                else if (_isShowing)
+                if (_isShowing && !_isExitPending)
+                {
                     _isExitPending = true;
+                    if (_isShown)
+                        BeginInvoke(new MethodInvoker(Close));
+                }
                 else
                     _exitWithoutShowing = DateTime.Now;
             }

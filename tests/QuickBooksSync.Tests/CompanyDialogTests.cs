@@ -152,11 +152,14 @@ namespace QuickBooksSync.Tests {
 		}
 
 		[Fact]
-		public void ProgressClosesWhetherExitDialogComesBeforeOrAfterItIsOnScreen() {
+		public void ProgressClosesWhetherExitDialogComesBeforeOrAfterItIsOnScreenAndLeavesOtherWindowsClosable() {
 			foreach (int wait in new[] { 0, 1000 }) {
+				frmQBCompany dialog = Open(0);
 				Thread shown = new(frmQBCompany.ShowProgress);
 				shown.Start();
 				Thread.Sleep(wait);
+				dialog.Close();
+				Assert.False(dialog.Visible);
 				frmQBCompany.progress.ExitDialog();
 				Assert.True(shown.Join(5000));
 			}
