@@ -435,7 +435,7 @@ namespace QuickBooksSync
         /// Returns false without trying for an empty path or a name that does not end in .qbw
         /// (compared case-insensitively). All exceptions are swallowed.
         /// </summary>
-        private bool ConnectQuickBooksFile(ref string msg ,string filePath , bool isKillQB)
+        internal bool ConnectQuickBooksFile(ref string msg ,string filePath , bool isKillQB)
         {
             bool ret = false;
             try
@@ -495,7 +495,7 @@ namespace QuickBooksSync
         /// the session first. Each record has its own try, so one failure is logged and the loop
         /// goes on.
         /// </summary>
-        private void SyncData(QBCompany comp, DateTime  lastExportDate)
+        internal void SyncData(QBCompany comp, DateTime  lastExportDate)
         {
 
 
@@ -1593,7 +1593,7 @@ namespace QuickBooksSync
                         {
                             QBCompany comp = listCompanies[i];
                             dlgSyncProgessnew frm = new dlgSyncProgessnew(comp, isKillQB);
-                            frm.ShowDialog();
+                            frm.ShowDialog(this);
 
                             try
                             {
@@ -1756,10 +1756,9 @@ namespace QuickBooksSync
                         // the application just waits in the tray.
                         if (!string.IsNullOrEmpty(Settings1.Default.TimeEvery))
                         {
-                            // Timer.Interval is in milliseconds, and the value from
-                            // Constants.GetTime is multiplied by 10000: a result of 6 gives 60000
-                            // ms, one minute.
-                            timer1.Interval = Constants.GetTime(Settings1.Default.TimeEvery) * 10000;
+                            // Timer.Interval is in milliseconds, and Constants.GetTime gives
+                            // minutes: a result of 5 gives 300000 ms, five minutes.
+                            timer1.Interval = Constants.GetTime(Settings1.Default.TimeEvery) * 60000;
 
                             timer1.Start();
                         }

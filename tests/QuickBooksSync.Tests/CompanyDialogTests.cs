@@ -40,17 +40,17 @@ namespace QuickBooksSync.Tests {
 			return Open(QBCompany.GetCompanies().Single(c => c.Path == _standIns.Company.Path).ID);
 		}
 
-		private static T Get<T>(Form dialog, string field) =>
-			(T)typeof(frmQBCompany).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+		internal static T Get<T>(Form dialog, string field) =>
+			(T)dialog.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
 
-		private static void Click(Form dialog, string handler) =>
-			typeof(frmQBCompany).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty });
+		internal static void Click(Form dialog, string handler, object sender = null) =>
+			dialog.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { sender, EventArgs.Empty });
 
 		private static string[] Texts(Form dialog, string comboBox) =>
 			Get<ComboBox>(dialog, comboBox).Items.Cast<object>().Select(item => item.ToString()).ToArray();
 
 		/// <summary>Runs a click, answering every message box it shows; gives their texts.</summary>
-		private static List<string> Answering(DialogResult answer, Action click) {
+		internal static List<string> Answering(DialogResult answer, Action click) {
 			List<string> texts = new();
 			using System.Windows.Forms.Timer timer = new() { Interval = 100 };
 			timer.Tick += (sender, e) => {

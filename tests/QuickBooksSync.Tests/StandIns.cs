@@ -17,7 +17,7 @@ namespace QuickBooksSync.Tests {
 	/// The two stand-ins for one test: a fresh copy of Sample.qbw opened as the company dialog opens
 	/// a company file, and the web service on a free port of 127.0.0.1 serving a fresh copy of
 	/// Sample.json; Company points at both, with the sample file's accounts and tax codes. The
-	/// program's lookup tables and sync records start empty, as when it is new.
+	/// program's lookup tables, stored companies and sync records start empty, as when it is new.
 	/// </summary>
 	public sealed class StandIns : IDisposable {
 		private readonly Process _service;
@@ -54,6 +54,7 @@ namespace QuickBooksSync.Tests {
 			File.WriteAllText(Path.Combine(dir, "QBCompany", "CustomerSynced.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Customers />");
 			File.Delete(Path.Combine(dir, "QBCompany", "ItemSynced.xml"));
 			File.Delete(Path.Combine(dir, "QBCompany", "CustomerNoteSynced.xml"));
+			File.Delete(Path.Combine(dir, "QBCompany", "QuickBooks.xml"));
 
 			File.Copy(Path.Combine(dir, "Sample.json"), _dataFile);
 			TcpListener free = new(IPAddress.Loopback, 0);
