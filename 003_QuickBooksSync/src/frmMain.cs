@@ -153,8 +153,9 @@ namespace QuickBooksSync
         private bool _IsAutoRunning = false;
 
         /// <summary>
-        /// Stop request read by the worker loops. Set by mnuStop and by disabling auto sync;
-        /// cleared when auto sync is enabled and after each run.
+        /// Stop request read by the worker loops. Set by mnuStop and by disabling auto sync only
+        /// while an auto run is active, so that it ends that run alone; cleared when auto sync is
+        /// enabled and after each run.
         /// </summary>
         private bool _IsStop = false;
 
@@ -1677,7 +1678,7 @@ namespace QuickBooksSync
             {
                 timer1.Stop();
                 timer1.Enabled = false;
-                _IsStop = true;
+                _IsStop = _IsAutoRunning;
                 btnAutorun.Text = "Enable Auto Sync";
             }
             else
@@ -2013,14 +2014,15 @@ namespace QuickBooksSync
         }
 
         /// <summary>
-        /// Sets the stop flag read by the worker. The customer and item loops in SyncData do not
-        /// check it, so a run stops only at the next company, invoice or payment.
+        /// Sets the stop flag read by the worker while an auto run is active. The customer and
+        /// item loops in SyncData do not check it, so a run stops only at the next company,
+        /// invoice or payment.
         /// </summary>
         private void mnuStop_Click(object sender, EventArgs e)
         {
             try
             {
-                _IsStop = true;
+                _IsStop = _IsAutoRunning;
                 System.Threading.Thread.Sleep(1000);
                 timer1.Stop();
                 this.WindowState = FormWindowState.Normal;

@@ -129,7 +129,7 @@ namespace QuickBooksSync.Tests {
 			OpenMain(true);
 			Answering(DialogResult.OK, () => Click(_main, "btnAutorun_Click", _main));
 			Click(_main, "mnuStop_Click");
-			Assert.Equal((true, true, false), (_main.Visible, Get<bool>(_main, "_IsStop"), Get<Timer>(_main, "timer1").Enabled));
+			Assert.Equal((true, false, false), (_main.Visible, Get<bool>(_main, "_IsStop"), Get<Timer>(_main, "timer1").Enabled));
 
 			Assert.Single(Answering(DialogResult.Cancel, () => Click(_main, "picbtnClose_Click")));
 			Assert.True(_main.Visible);
@@ -137,9 +137,8 @@ namespace QuickBooksSync.Tests {
 			Assert.False(_main.Visible);
 		}
 
-		[Fact]
-		public void SyncNowImportsTheTickedCompanysDataAndReportsTheIds() {
-			OpenMain(true);
+		/// <summary>Presses Sync Now and closes its dialog once it is done; returns what the dialog said.</summary>
+		private string SyncNow() {
 			string status = null;
 			Handling<dlgSyncProgessnew>(dialog => {
 				if (Get<Button>(dialog, "btnClose").Enabled) {
@@ -147,7 +146,23 @@ namespace QuickBooksSync.Tests {
 					dialog.DialogResult = DialogResult.OK;
 				}
 			}, () => Click(_main, "btnExport_Click"));
-			Assert.Equal("Sync done: " + _standIns.Company.Path, status);
+			return status;
+		}
+
+		[Fact]
+		public void SyncNowImportsTheTickedCompanysDataAndReportsTheIds() {
+			OpenMain(true);
+			Assert.Equal("Sync done: " + _standIns.Company.Path, SyncNow());
+			AssertSynced();
+		}
+
+		[Fact]
+		public void SyncNowAfterAutoSyncIsDisabledStillImportsInvoicesAndPayments() {
+			OpenMain(true);
+			Answering(DialogResult.OK, () => Click(_main, "btnAutorun_Click", _main));
+			Click(_main, "mnuOpen_Click");
+			Click(_main, "btnAutorun_Click", _main);
+			SyncNow();
 			AssertSynced();
 		}
 
