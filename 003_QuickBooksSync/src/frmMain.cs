@@ -1300,7 +1300,7 @@ namespace QuickBooksSync
                     // balloons and ends with "0 Invoices have been imported."
                     if (invoices != null)
                     {
-                        notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Invoice import…", ToolTipIcon.Info);
+                        BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Invoice import…", ToolTipIcon.Info)));
                         // Each balloon is followed by a 500 ms sleep on the worker thread, so
                         // every invoice adds at least half a second: 120 invoices take at least 60
                         // s, plus the opening and closing balloons.
@@ -1316,7 +1316,7 @@ namespace QuickBooksSync
                                     return;
 
                                 QBInvoice invo = invoices[i];
-                                notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Invoice #" + invo.InvoiceNo + " import", ToolTipIcon.Info);
+                                BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Invoice #" + invo.InvoiceNo + " import", ToolTipIcon.Info)));
                                 System.Threading.Thread.Sleep(500);
                                 err = "";
 
@@ -1383,7 +1383,7 @@ namespace QuickBooksSync
 
                         // invoices.Count counts every entry, including the ones that failed or
                         // were skipped as blank.
-                        notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", invoices.Count + " Invoices have been imported.", ToolTipIcon.Info);
+                        BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", invoices.Count + " Invoices have been imported.", ToolTipIcon.Info)));
                         System.Threading.Thread.Sleep(500);
                     }
                     else
@@ -1397,7 +1397,7 @@ namespace QuickBooksSync
                     payments = ServiceSync.GetPayments(ref err, comp.URL, comp.Key, comp.Token);
                     if (payments != null)
                     {
-                        notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Payment Import", ToolTipIcon.Info);
+                        BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Payment Import", ToolTipIcon.Info)));
                         System.Threading.Thread.Sleep(500);
                         for (int i = 0; i < payments.Count; i++)
                         {
@@ -1409,7 +1409,7 @@ namespace QuickBooksSync
                             try
                             {
                                 QBPayment payment = payments[i];
-                                notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Payment Ref #" + payment.RefNumber + " imported", ToolTipIcon.Info);
+                                BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Payment Ref #" + payment.RefNumber + " imported", ToolTipIcon.Info)));
                                 System.Threading.Thread.Sleep(500);
                                 err = "";
 
@@ -1504,7 +1504,7 @@ namespace QuickBooksSync
 
                         }
                         // payments.Count counts every entry, including the ones that failed.
-                        notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", payments.Count + " Payments have been imported.", ToolTipIcon.Info);
+                        BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", payments.Count + " Payments have been imported.", ToolTipIcon.Info)));
                         System.Threading.Thread.Sleep(500);
                     }
                     else
@@ -1855,7 +1855,7 @@ namespace QuickBooksSync
                     return;
 
                 // On the worker thread this is true once the form's handle exists, so the body
-                // runs; nothing below is marshalled to the UI thread.
+                // runs; only the tray icon's balloons below are marshalled to the UI thread.
                 if (this.InvokeRequired)
                 {
                     string msg = "";
@@ -1895,17 +1895,17 @@ namespace QuickBooksSync
                                 return;
 
                             QBCompany comp = (QBCompany)_HashSelected[comID];
-                            notifyGrow.ShowBalloonTip(300, "ElroTix QuickBooks Integration", "Connecting to QuickBooks file... ", ToolTipIcon.Info);
+                            BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(300, "ElroTix QuickBooks Integration", "Connecting to QuickBooks file... ", ToolTipIcon.Info)));
                             System.Threading.Thread.Sleep(300);
 
                             // When the connection fails, the company is skipped with a balloon and
                             // a log entry, and the loop goes on with the next one.
                             if (ConnectQuickBooksFile(ref msg, comp.Path, isKillQB))
                             {
-                                notifyGrow.ShowBalloonTip(300, "ElroTix QuickBooks Integration", "Starting import... ", ToolTipIcon.Info);
+                                BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(300, "ElroTix QuickBooks Integration", "Starting import... ", ToolTipIcon.Info)));
                                 System.Threading.Thread.Sleep(300);
                                 SyncData(comp, lastexport);
-                                notifyGrow.ShowBalloonTip(300, "ElroTix QuickBooks Integration", "Import Done!", ToolTipIcon.Info);
+                                BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(300, "ElroTix QuickBooks Integration", "Import Done!", ToolTipIcon.Info)));
                                 if (isKillQB)
                                 {
                                     try
@@ -1925,7 +1925,7 @@ namespace QuickBooksSync
                             }
                             else
                             {
-                                notifyGrow.ShowBalloonTip(300, "ElroTix QuickBooks Integration", "Cannot connect to QuickBooks file.", ToolTipIcon.Info);
+                                BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(300, "ElroTix QuickBooks Integration", "Cannot connect to QuickBooks file.", ToolTipIcon.Info)));
                                 Logs.Log.Add(msg);
                             }
 
@@ -1983,11 +1983,16 @@ namespace QuickBooksSync
         {
             try
             {
-                notifyGrow.Icon = null;
-                
-                notifyGrow.Visible = true;
-                notifyGrow.BalloonTipTitle = "Syncing...";
-                notifyGrow.BalloonTipIcon = ToolTipIcon.Info;
+                // NotifyIcon draws on the thread that sets it, so every change is handed to the
+                // UI thread.
+                Invoke(new MethodInvoker(() =>
+                {
+                    notifyGrow.Icon = null;
+
+                    notifyGrow.Visible = true;
+                    notifyGrow.BalloonTipTitle = "Syncing...";
+                    notifyGrow.BalloonTipIcon = ToolTipIcon.Info;
+                }));
                 System.Drawing.Icon icon;
                 while (_IsAutoRunning)
                 {
@@ -1998,7 +2003,7 @@ namespace QuickBooksSync
                         // makes the Icon constructor throw, which ends the animation and is
                         // logged.
                         icon = new Icon(Constants.cAssembly.GetManifestResourceStream("QuickBooksSync.Images." + i.ToString() + ".ico"));
-                        notifyGrow.Icon = icon;
+                        Invoke(new MethodInvoker(() => notifyGrow.Icon = icon));
                         System.Threading.Thread.Sleep(200);
                     }
                 }
@@ -2006,7 +2011,7 @@ namespace QuickBooksSync
                 try
                 {
                     icon = new Icon(Constants.cAssembly.GetManifestResourceStream("QuickBooksSync.Images.64.ico"));
-                    notifyGrow.Icon = icon;
+                    Invoke(new MethodInvoker(() => notifyGrow.Icon = icon));
                 }
                 catch { }
             }
