@@ -154,8 +154,8 @@ namespace QuickBooksSync
 
         /// <summary>
         /// Stop request read by the worker loops. Set by mnuStop and by disabling auto sync only
-        /// while an auto run is active, so that it ends that run alone; cleared when auto sync is
-        /// enabled and after each run.
+        /// while an auto run is active, so that it ends that run and keeps timer1 stopped after it;
+        /// cleared when auto sync is enabled and after each run.
         /// </summary>
         private bool _IsStop = false;
 
@@ -1785,7 +1785,7 @@ namespace QuickBooksSync
         /// <summary>
         /// Fires every TimeEvery interval, or every 500 ms in time-of-day mode. _IsAutoRunning
         /// keeps a second run from starting while one is active; the timer is stopped before the
-        /// worker starts and restarted in AutoSyncWorker_RunWorkerCompleted.
+        /// worker starts and restarted in AutoSyncWorker_RunWorkerCompleted unless a stop was asked for.
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
@@ -1951,7 +1951,8 @@ namespace QuickBooksSync
 
         /// <summary>
         /// Runs on the UI thread after DoWork ends, whether it returned early, finished or caught
-        /// an exception. Clears _IsStop and _IsAutoRunning and restarts timer1 for the next cycle.
+        /// an exception. Clears _IsStop and _IsAutoRunning and restarts timer1 for the next cycle,
+        /// unless Disable or Stop was pressed during the run.
         /// </summary>
         private void AutoSyncWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
@@ -1960,10 +1961,11 @@ namespace QuickBooksSync
 
                 if (_IsAutoRunning)
                 {
+                    if (!_IsStop)
+                        timer1.Start();
                     _IsStop = false;
                     _IsAutoRunning = false;
                     AutoSyncWorker.Dispose();
-                    timer1.Start();
 
                 }
             }

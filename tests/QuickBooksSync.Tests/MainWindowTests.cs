@@ -56,6 +56,13 @@ namespace QuickBooksSync.Tests {
 			click();
 		}
 
+		/// <summary>Opens the main window with the company ticked and enables auto sync every 5 minutes (OK).</summary>
+		private void EnableAutoSyncEvery5Minutes() {
+			Settings["TimeEvery"] = "Every 5 minutes";
+			OpenMain(true);
+			Answering(DialogResult.OK, () => Click(_main, "btnAutorun_Click", _main));
+		}
+
 		private void ClickCell(DataGridView grid, string column) {
 			grid.CurrentCell = grid.Rows[0].Cells[column];
 			_main.GetType().GetMethod("dgvCompanies_CellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -125,9 +132,7 @@ namespace QuickBooksSync.Tests {
 
 		[Fact]
 		public void TheTrayMenuStopsAutoSyncReopensTheWindowAndExitsOnlyWhenConfirmed() {
-			Settings["TimeEvery"] = "Every 5 minutes";
-			OpenMain(true);
-			Answering(DialogResult.OK, () => Click(_main, "btnAutorun_Click", _main));
+			EnableAutoSyncEvery5Minutes();
 			Click(_main, "mnuStop_Click");
 			Assert.Equal((true, false, false), (_main.Visible, Get<bool>(_main, "_IsStop"), Get<Timer>(_main, "timer1").Enabled));
 
@@ -166,23 +171,36 @@ namespace QuickBooksSync.Tests {
 			AssertSynced();
 		}
 
+		/// <summary>Lets the auto run that timer1_Tick started finish, for a minute at most.</summary>
+		private void WaitForTheRun() {
+			for (DateTime end = DateTime.Now.AddSeconds(60); Get<bool>(_main, "_IsAutoRunning") && DateTime.Now < end;)
+				Application.DoEvents();
+		}
+
 		[Fact]
 		public void AutoSyncRunsTheSyncOnItsWorkerAndSavesTheLastExportDate() {
-			Settings["TimeEvery"] = "Every 5 minutes";
-			OpenMain(true);
-			Answering(DialogResult.OK, () => Click(_main, "btnAutorun_Click", _main));
+			EnableAutoSyncEvery5Minutes();
 			Timer timer = Get<Timer>(_main, "timer1");
 			Assert.Equal((false, true, 300000), (_main.Visible, timer.Enabled, timer.Interval));
 
 			DateTime before = DateTime.Now;
 			Click(_main, "timer1_Tick");
-			for (DateTime end = DateTime.Now.AddSeconds(60); Get<bool>(_main, "_IsAutoRunning") && DateTime.Now < end;)
-				Application.DoEvents();
+			WaitForTheRun();
 			Assert.True(timer.Enabled);
 			Settings.Reload();
 			Assert.InRange((DateTime)Settings["QBLastExportDate"], before.AddSeconds(-1), DateTime.Now);
 			AssertSynced();
 			Click(_main, "btnAutorun_Click", _main);
+		}
+
+		[Fact]
+		public void DisablingAutoSyncDuringARunLeavesTheTimerStopped() {
+			EnableAutoSyncEvery5Minutes();
+			Click(_main, "timer1_Tick");
+			Assert.True(Get<bool>(_main, "_IsAutoRunning"));
+			Click(_main, "btnAutorun_Click", _main);
+			WaitForTheRun();
+			Assert.False(Get<Timer>(_main, "timer1").Enabled);
 		}
 
 		[Fact]
