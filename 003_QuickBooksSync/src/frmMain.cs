@@ -181,6 +181,9 @@ namespace QuickBooksSync
 
         private void frmMain_Load(object sender, EventArgs e)
         {
+            // Mono raises Load each time the handle is created, and ShowInTaskbar re-creates it,
+            // so the body runs only the first time.
+            this.Load -= frmMain_Load;
             try
             {
 
@@ -202,8 +205,9 @@ namespace QuickBooksSync
                 if (Settings1.Default.AutoStart)
                 {
                     // The null sender marks this as an automatic start, which skips the "select a
-                    // company" warning in btnAutorun_Click.
-                    btnAutorun_Click(null, null);
+                    // company" warning in btnAutorun_Click. It runs once the window is up, as
+                    // hiding it while Load runs hangs Mono.
+                    BeginInvoke(new MethodInvoker(() => btnAutorun_Click(null, null)));
                 }
 
 
@@ -1669,7 +1673,7 @@ namespace QuickBooksSync
 
         /// <summary>
         /// The button text holds the on/off state: "Disable Auto Sync" means auto sync is on.
-        /// frmMain_Load also calls this with a null sender when AutoStart is set.
+        /// frmMain_Load also has this called with a null sender when AutoStart is set.
         /// </summary>
         private void btnAutorun_Click(object sender, EventArgs e)
         {

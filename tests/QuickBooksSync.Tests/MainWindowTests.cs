@@ -204,6 +204,13 @@ namespace QuickBooksSync.Tests {
 		}
 
 		[Fact]
+		public void OpeningTheWindowFromTheTrayKeepsAutoSyncOn() {
+			EnableAutoSyncEvery5Minutes();
+			Click(_main, "mnuOpen_Click");
+			Assert.True(Get<Timer>(_main, "timer1").Enabled);
+		}
+
+		[Fact]
 		public void SettingsSaveEitherAnIntervalOrATimeOfDayAndClearTheOther() {
 			Settings["TimeEvery"] = "Every 5 minutes";
 			Settings.Save();
