@@ -77,13 +77,12 @@ namespace QbXml {
 							result = session.RequestProcessor.ProcessRequest(session.SessionTicket, req.OwnerDocument.OuterXml);
 						}
 						// A null reply (status 1 or 500) leaves the loop with Stop still to be
-						// sent. A reply with no remaining records leaves it without Stop.
+						// sent if the first reply opened an iterator. A reply with no remaining
+						// records leaves it without Stop. An exception from processResult reaches
+						// the caller.
 						XmlElement res = parseResult(result, respNode);
 						if (res != null) {
-							try {
-								processResult(res);
-							} catch {
-							}
+							processResult(res);
 							if ((iter) == null) {
 								iter = res.GetAttribute("iteratorID");
 							}
@@ -99,11 +98,9 @@ namespace QbXml {
 						}
 						break;
 					}
-					if (!isError) {
-						if (iter != null) {
-							req.SetAttribute("iterator", "Stop");
-							req.SetAttribute("iteratorID", iter);
-						}
+					if (!isError && iter != null) {
+						req.SetAttribute("iterator", "Stop");
+						req.SetAttribute("iteratorID", iter);
 						using (CancellationTokenRegistration r = cancelToken.Register(() => session.Close())) {
 							session.RequestProcessor.ProcessRequest(session.SessionTicket, req.OwnerDocument.OuterXml);
 						}

@@ -71,12 +71,16 @@ namespace QbXml {
 
 		#region IDisposable
 		/// <summary>
-		/// The session is ended before the connection is closed.
+		/// The session is ended before the connection is closed; the connection is closed even
+		/// when ending the session throws.
 		/// </summary>
 		public void Dispose() {
-			Close();
-			if (RequestProcessor != null) {
-				RequestProcessor.CloseConnection();
+			try {
+				Close();
+			} finally {
+				if (RequestProcessor != null) {
+					RequestProcessor.CloseConnection();
+				}
 			}
 		}
 		#endregion

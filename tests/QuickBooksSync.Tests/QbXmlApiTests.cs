@@ -51,6 +51,9 @@ namespace QuickBooksSync.Tests {
 			List<string> pages = new();
 			Api.ExecQueryRequest(request, "CustomerQueryRs", 1, page => pages.Add(page.GetElementValue("CustomerRet/FullName")), CancellationToken.None);
 			Assert.Equal(new[] { "Acme Supply", "Acme Supply:Warehouse Fit-out" }, pages);
+
+			XmlElement failing = Api.CreateDataRequestXml("CustomerQueryRq");
+			Assert.Throws<InvalidOperationException>(() => Api.ExecQueryRequest(failing, "CustomerQueryRs", 1, page => throw new InvalidOperationException(), CancellationToken.None));
 		}
 
 		[Fact]
