@@ -81,7 +81,9 @@ namespace CactusControls
                 // Image.FromStream then throws. The empty catch keeps the current image in that
                 // case. The name is case-sensitive and must match the embedded file, as in
                 // "CactusControls.Images.iconmaximize_hover.png".
+                Image old = p.Image;
                 p.Image = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images." + name + ".png"));
+                old?.Dispose();
             }
             catch
             {
@@ -223,7 +225,9 @@ namespace CactusControls
             {
                 // A missing resource yields a null stream, and the catch leaves the previous image
                 // shown.
+                Image old = p.Image;
                 p.Image = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images." + name + ".png"));
+                old?.Dispose();
             }
             catch
             {
@@ -362,7 +366,9 @@ namespace CactusControls
             {
                 // A missing resource yields a null stream, and the catch leaves the previous image
                 // shown.
+                Image old = p.Image;
                 p.Image = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images." + name + ".png"));
+                old?.Dispose();
             }
             catch
             {
@@ -539,7 +545,9 @@ namespace CactusControls
             {
                 // A missing resource makes the stream null and the catch leaves the cap image
                 // unchanged.
+                Image old = p.Image;
                 p.Image = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images." + name + ".png"));
+                old?.Dispose();
             }
             catch
             {
@@ -559,7 +567,9 @@ namespace CactusControls
             try
             {
                 p.BackgroundImageLayout = ImageLayout.Stretch;
+                Image old = p.BackgroundImage;
                 p.BackgroundImage = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images." + name + ".png"));
+                old?.Dispose();
             }
             catch
             {
@@ -790,7 +800,9 @@ namespace CactusControls
         {
             try
             {
+                Image old = p.Image;
                 p.Image = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images." + name + ".png"));
+                old?.Dispose();
             }
             catch
             {
@@ -810,7 +822,9 @@ namespace CactusControls
                 // Stretch is reapplied on each swap. A missing resource leaves the old background
                 // through the catch.
                 p.BackgroundImageLayout = ImageLayout.Stretch;
+                Image old = p.BackgroundImage;
                 p.BackgroundImage = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images." + name + ".png"));
+                old?.Dispose();
             }
             catch
             {
@@ -896,7 +910,7 @@ namespace CactusControls
             // picLeft
             // 
             this.picLeft.Anchor = System.Windows.Forms.AnchorStyles.Left;
-            this.picLeft.Location = new System.Drawing.Point(1, 0);
+            this.picLeft.Location = new System.Drawing.Point(0, 0);
             this.picLeft.Name = "picLeft";
             this.picLeft.Size = new System.Drawing.Size(13, 26);
             this.picLeft.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
