@@ -404,10 +404,10 @@ namespace QuickBooksSync
 
                     // Status code 3100 triggers an entity query on the sub name, which sets a
                     // message saying which list (vendor, other name or employee) already holds the
-                    // name. If no such entity is found, msgResult keeps whatever value it had
-                    // before.
+                    // name. If no such entity is found, msgResult keeps the status message.
                     if (sCode == "3100") // try get if name in use as an ....
                     {
+                        msgResult = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
                         try
                         {
                             IMsgSetRequest request2MsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);

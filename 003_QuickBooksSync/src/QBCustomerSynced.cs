@@ -124,8 +124,8 @@ namespace QuickBooksSync
             }
             catch (Exception ex)
             {
-                // The recovery is chosen by matching the exception's English message text, so any
-                // other failure, or a message in another language, is dropped and not logged.
+                // The recovery is chosen by matching the exception's English message text; any
+                // other failure, or a message in another language, is logged.
                 if (ex.Message == "Root element is missing.")
                 {
                     try
@@ -154,13 +154,14 @@ namespace QuickBooksSync
                         Log.Add(Ex1);
                     }
                 }
+                else
+                    Log.Add(ex);
             }
         }
 
         /// <summary>
         /// Updates the SyncedDate of the customer with the same QBID, or appends a new entry when
-        /// none matches. A missing file makes Load throw, so nothing is saved and the error is
-        /// logged.
+        /// none matches. A missing file is left to Insert, which creates it.
         /// </summary>
         public static void Save(QBCustomerSynced CusSync)
         {
@@ -169,6 +170,11 @@ namespace QuickBooksSync
                 Boolean isExist = false;
 
                 string path = AppDomain.CurrentDomain.BaseDirectory + "QBCompany\\" + "CustomerSynced.xml";
+                if (!File.Exists(path))
+                {
+                    Insert(CusSync);
+                    return;
+                }
                 XmlDocument objDocument = new XmlDocument();
                 objDocument.XmlResolver = null;
                 objDocument.Load(path);

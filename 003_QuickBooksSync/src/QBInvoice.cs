@@ -447,8 +447,8 @@ namespace QuickBooksSync
 						else
 							if (ItemRet == null && msg != "")
 							{
-								// Here the whole invoice is abandoned, and msgResult still holds
-								// whatever it had before; the lookup error text stays only in msg.
+								// Here the whole invoice is abandoned with the lookup error.
+								msgResult = msg;
 								return null;
 							}
 							else
@@ -671,9 +671,9 @@ namespace QuickBooksSync
 				string CustomerFullName = "";
 				//Check exist customer
 				QBCustomer cus = QBCustomer.Exist(ref msgResult, CustomerName, null, true);
-				// Unlike Add, any null result from the customer lookup leads to creating the
-				// customer, even when the lookup reported an error in msgResult.
-				if (cus == null)
+				// As in Add, a null customer with an empty msgResult means "not found" and the
+				// customer is created; a lookup error stops the modify.
+				if (cus == null && msgResult == "")
 				{
 					QBCustomer cuspos = new QBCustomer();
 					cuspos.FullyQualifiedName = CustomerName;
@@ -689,6 +689,8 @@ namespace QuickBooksSync
 					else
 						return null;
 				}
+				else if (cus == null)
+					return null;
 				else
 					CustomerFullName = cus.FullName;
 				//-------------------------------------
@@ -737,12 +739,16 @@ namespace QuickBooksSync
 							QBItem qbItem = new QBItem();
 							qbItem.Name = SalesTaxCodeName;
 							IItemSalesTaxRet itemSalesTaxRet = qbItem.AddItemSalesTax(ref msgErrCode, comp);
-							// Unlike Add, a failed sales-tax item creation here leaves msgResult
-							// untouched and gives no sign of it.
+							// As in Add, a failed sales-tax item creation replaces msgResult but
+							// does not stop the modify.
 							if (itemSalesTaxRet != null)
 							{
 								InvoiceMod.ItemSalesTaxRef.FullName.SetValue(itemSalesTaxRet.Name.GetValue());
 								Constants.HashQBItemsSalesTax[itemSalesTaxRet.Name.GetValue().ToLower().Replace(" ", "")] = itemSalesTaxRet.Name.GetValue();
+							}
+							else
+							{
+								msgResult = "Sales Tax Code Name \"" + SalesTaxCodeName + "\" can not created in QuickBooks.\n" + msgErrCode;
 							}
 						}
 					}
@@ -791,6 +797,30 @@ namespace QuickBooksSync
 					{
 						Constants.HashQBTerms[Terms.ToLower().Replace(" ", "")] = Terms;
 						InvoiceMod.TermsRef.FullName.SetValue(Terms);
+					}
+				}
+				//Class
+				if (comp.ClassImportType == QBClassImportType.importLevelCompany)
+				{
+					QBInvoiceLine l = listLine.Find(p => p.Class != null && p.Class.Trim() != "");
+					if (l != null)
+					{
+						if (Constants.HashQBClass != null && Constants.HashQBClass[l.Class.ToLower()] != null)
+							InvoiceMod.ClassRef.FullName.SetValue(Constants.HashQBClass[l.Class.ToLower()].ToString());
+						else
+						{
+							IClassRet classRet = QBClass.Add(l.Class);
+							if (classRet != null)
+							{
+								InvoiceMod.ClassRef.FullName.SetValue(l.Class);
+								Constants.HashQBClass[l.Class.ToLower()] = l.Class;
+							}
+							else
+							{
+								if (msgResult != "") msgResult += "\n";
+								msgResult += "Cannot add new Class \"" + l.Class + "\" into QuickBooks.";
+							}
+						}
 					}
 				}
 
@@ -953,6 +983,7 @@ namespace QuickBooksSync
 						else
 							if (ItemRet == null && msg != "")
 							{
+								msgResult = msg;
 								return null;
 							}
 							else
@@ -1013,7 +1044,7 @@ namespace QuickBooksSync
 						ortransaction.InvoiceLineMod.ItemRef.FullName.SetValue(itemFullName);
 
 						///Class
-						if (!String.IsNullOrEmpty(invLine.Class))
+						if (!String.IsNullOrEmpty(invLine.Class) && comp.ClassImportType == QBClassImportType.importLevelItem)
 						{
 							if (Constants.HashQBClass != null && Constants.HashQBClass[invLine.Class.ToLower()] != null)
 								ortransaction.InvoiceLineMod.ClassRef.FullName.SetValue(Constants.HashQBClass[invLine.Class.ToLower()].ToString());

@@ -146,8 +146,10 @@ namespace QuickBooksSync
                                     else
                                     {
                                         // If there is not Invoice available then don't try to apply any payment.
-                                        // Skip APPLY Payment
-                                        rp.ORApplyPayment.IsAutoApply.SetValue(false);
+                                        // Skip APPLY Payment, unless invoices are already applied: the two
+                                        // are either/or, and setting auto-apply would drop them.
+                                        if (rp.ORApplyPayment.AppliedToTxnAddList.Count == 0)
+                                            rp.ORApplyPayment.IsAutoApply.SetValue(false);
                                     }
                                 }
                             }

@@ -89,11 +89,14 @@ namespace QuickBooksSync
                         else
                         {
                             // Addr1 was missing or was a name line, so the search for Line1 starts
-                            // at Addr2. The Addr2 branch leaves Line2 empty, while the Addr3 and
-                            // Addr4 branches pair with the next line.
+                            // at Addr2. Each branch pairs its line with the next one as Line2.
                             if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2 != companyFullName) && (cusRet.BillAddress.Addr2 != Company)))
                             {
                                 bAddr1 = cusRet.BillAddress.Addr2;
+                                if (cusRet.BillAddress.Addr3 != null)
+                                {
+                                    bAddr2 = cusRet.BillAddress.Addr3;
+                                }
                             }
                             else if (cusRet.BillAddress.Addr3 != null)
                             {
@@ -196,6 +199,10 @@ namespace QuickBooksSync
                             if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.ToLower() != companyFullName) && (cusRet.ShipAddress.Addr2.ToLower() != Company)))
                             {
                                 sAddr1 = cusRet.ShipAddress.Addr2;
+                                if (cusRet.ShipAddress.Addr3 != null)
+                                {
+                                    sAddr2 = cusRet.ShipAddress.Addr3;
+                                }
                             }
                             else if (cusRet.ShipAddress.Addr3 != null)
                             {
@@ -681,9 +688,9 @@ namespace QuickBooksSync
                     // comma decimals, 12.5 is written as "12,5".
                     result += "\"Price\":\"" + item.Price + "\",";
                     result += "\"Cost\":\"" + item.Cost + "\",";
-                    // The absolute value is sent, so a negative on-hand quantity of -3 goes out as
-                    // "3".
-                    result += "\"QuantityOnHand\":\"" + Math.Abs(item.QuantityOnHand) + "\",";
+                    // The quantity is sent with its sign, so a negative on-hand quantity of -3
+                    // goes out as "-3".
+                    result += "\"QuantityOnHand\":\"" + item.QuantityOnHand + "\",";
 
                     // IsInventory is lowercased to "true"/"false", matching the other boolean
                     // flags in this message.

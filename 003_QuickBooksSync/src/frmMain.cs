@@ -438,7 +438,7 @@ namespace QuickBooksSync
         /// <summary>
         /// Opens a QuickBooks session on filePath and returns true only when BeginSession succeeds.
         /// Returns false without trying for an empty path or a name that does not end in .qbw
-        /// (compared case-insensitively). All exceptions are swallowed.
+        /// (compared case-insensitively). An exception's message is passed back in msg.
         /// </summary>
         internal bool ConnectQuickBooksFile(ref string msg ,string filePath , bool isKillQB)
         {
@@ -470,7 +470,13 @@ namespace QuickBooksSync
 					QbXml.Api.Init("", "ElroTix QuickBooks Integration", 12);
 					QBHelpers.QBCommunication.CreateInstance(12);
 					// A new session manager is created on every call, so each company gets its own
-					// manager instance.
+					// manager instance; the previous one's session and connection are ended first.
+					try
+					{
+						QBHelpers.QBCommunication.QBSessionManager?.EndSession();
+						QBHelpers.QBCommunication.QBSessionManager?.CloseConnection();
+					}
+					catch { }
 					QBHelpers.QBCommunication.QBSessionManager = new QBSessionManagerClass();
 					Constants.cQBCountry = "";
 
@@ -488,7 +494,7 @@ namespace QuickBooksSync
             }
             catch (Exception ex)
             {
-
+                msg = ex.Message;
             }
 
             return ret;
@@ -1829,8 +1835,10 @@ namespace QuickBooksSync
                     catch { }
 
                     // With 500 ms ticks this matches during the set minute, e.g. hour 14 and
-                    // minute 30 start a run at 14:30 on the 24-hour clock.
-                    if (System.DateTime.Now.Hour == hour && System.DateTime.Now.Minute == minute)
+                    // minute 30 start a run at 14:30 on the 24-hour clock. A run whose start was
+                    // saved as QBLastExportDate within that minute is not started again.
+                    if (System.DateTime.Now.Hour == hour && System.DateTime.Now.Minute == minute
+                        && Settings1.Default.QBLastExportDate < System.DateTime.Today.AddHours(hour).AddMinutes(minute))
                     {
                         _IsAutoRunning = true;
                         timer1.Stop();
@@ -2008,16 +2016,19 @@ namespace QuickBooksSync
                         // These resource names must match the embedded icon files; a wrong name
                         // makes the Icon constructor throw, which ends the animation and is
                         // logged.
-                        icon = new Icon(Constants.cAssembly.GetManifestResourceStream("QuickBooksSync.Images." + i.ToString() + ".ico"));
-                        Invoke(new MethodInvoker(() => notifyGrow.Icon = icon));
+                        using (System.IO.Stream frame = Constants.cAssembly.GetManifestResourceStream("QuickBooksSync.Images." + i.ToString() + ".ico"))
+                            icon = new Icon(frame);
+                        // The replaced frame is disposed once the tray shows the new one.
+                        Invoke(new MethodInvoker(() => { Icon old = notifyGrow.Icon; notifyGrow.Icon = icon; old?.Dispose(); }));
                         System.Threading.Thread.Sleep(200);
                     }
                 }
 
                 try
                 {
-                    icon = new Icon(Constants.cAssembly.GetManifestResourceStream("QuickBooksSync.Images.64.ico"));
-                    Invoke(new MethodInvoker(() => notifyGrow.Icon = icon));
+                    using (System.IO.Stream frame = Constants.cAssembly.GetManifestResourceStream("QuickBooksSync.Images.64.ico"))
+                        icon = new Icon(frame);
+                    Invoke(new MethodInvoker(() => { Icon old = notifyGrow.Icon; notifyGrow.Icon = icon; old?.Dispose(); }));
                 }
                 catch { }
             }

@@ -164,9 +164,9 @@ namespace QuickBooksSync
             }
             catch (Exception ex)
             {
-                // Failures are only logged, so the user sees no message when Save or GetCompany
-                // throws.
+                // A failure is logged and shown, so the user knows the settings were not saved.
                 Log.Add(ex);
+                MessageBox.Show("Cannot save company information.\n" + ex.Message, "ElroTix QuickBooks Integration", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -256,6 +256,10 @@ namespace QuickBooksSync
                         }
                         catch
                         {
+                            // A row added for a failing customer is removed, so the next one
+                            // does not overwrite it and leave a blank row at the end.
+                            if (dgvCustomer.Rows.Count > rowindex)
+                                dgvCustomer.Rows.RemoveAt(rowindex);
                         }
                     }
                 }
@@ -411,6 +415,9 @@ namespace QuickBooksSync
                         }
                         catch
                         {
+                            // As with customers, a failing item's row is removed.
+                            if (dgvItems.Rows.Count > rowindex)
+                                dgvItems.Rows.RemoveAt(rowindex);
                         }
                     }
                 }

@@ -285,8 +285,8 @@ namespace QuickBooksSync
 
                                     QBFC13Lib.IORItemRet ORItem = QBItem.GetItem(ref xmlErrs, itemName);
                                     // An item is created only when the name lookup returned
-                                    // nothing and reported no error. Every other outcome goes to
-                                    // the existing-item branch.
+                                    // nothing and reported no error. A lookup error marks the row
+                                    // red; a found item goes to the existing-item branch.
                                     if (ORItem == null && xmlErrs == "")
                                     {
                                         //Item not exist
@@ -459,6 +459,11 @@ namespace QuickBooksSync
                                             }
 
                                         }
+                                    }
+                                    else if (ORItem == null)
+                                    {
+                                        dgvItems.Rows[i].DefaultCellStyle.BackColor = System.Drawing.Color.Red;
+                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = xmlErrs;
                                     }
                                     else // item exist
                                     {
@@ -1066,8 +1071,8 @@ namespace QuickBooksSync
                                             // string.
                                             string customerID = cNote.QBDID.Substring(cNote.QBDID.IndexOf("|") + 1);
                                             // This changes the note object inside listCustomerNote
-                                            // itself, not a copy, so the list no longer holds the
-                                            // original key for this note.
+                                            // itself, not a copy, so the list holds the original
+                                            // key again only after a failed upload.
                                             cNote.QBDID = customerID;
                                             cNote.QBDKEY = _Company.Key;
                                             cNote.QBDToken = _Company.Token;
@@ -1090,6 +1095,11 @@ namespace QuickBooksSync
                                                 // row up again.
                                                 dgvCustomerNote.Rows[i].Cells["colSelectCustomerNotes"].Value = false;
                                                 dgvCustomerNote.Rows[i].Visible = false;
+                                            }
+                                            else
+                                            {
+                                                // The note gets its full key back, so a retry finds it.
+                                                cNote.QBDID = qbdid;
                                             }
                                         }
                                     }

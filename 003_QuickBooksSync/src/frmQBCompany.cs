@@ -600,10 +600,9 @@ namespace QuickBooksSync
 
                     if (Select == DialogResult.Retry)
                     {
-                        // On Retry the whole connect sequence runs again and this method then
-                        // falls through to return "", so the caller treats the file as not open
-                        // and takes the ConnectQuickBooksFile path as well.
-                        ConnectQBFile(true);
+                        // On Retry the check runs again, and its answer goes back to the one
+                        // connect that called it.
+                        return GetPathQBFileOpen();
                     }
                     else
                     {
@@ -783,7 +782,7 @@ namespace QuickBooksSync
         {
             try
             {
-                OpenFileDialog opDialog = new OpenFileDialog();
+                using OpenFileDialog opDialog = new OpenFileDialog();
                 opDialog.InitialDirectory = txtCompanyFilePath.Text;
                 opDialog.Multiselect = false;
                 opDialog.CheckFileExists = true;

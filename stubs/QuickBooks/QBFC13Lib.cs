@@ -31,6 +31,7 @@ namespace QBFC13Lib {
 		void OpenConnection2(string appID, string appName, ENConnectionType connType);
 		void BeginSession(string qbFile, ENOpenMode openMode);
 		string GetCurrentCompanyFileName();
+		void EndSession();
 		void CloseConnection();
 		IMsgSetRequest CreateMsgSetRequest(string country, short qbXMLMajorVersion, short qbXMLMinorVersion);
 		IMsgSetResponse DoRequests(IMsgSetRequest request);
@@ -59,6 +60,10 @@ namespace QBFC13Lib {
 
 		public string GetCurrentCompanyFileName() {
 			return CompanyFile.Open(null).Path;
+		}
+
+		public void EndSession() {
+			_session = false;
 		}
 
 		public void CloseConnection() {

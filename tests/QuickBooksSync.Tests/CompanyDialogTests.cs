@@ -147,7 +147,10 @@ namespace QuickBooksSync.Tests {
 
 			JObject data = _standIns.ServiceData;
 			Assert.Equal("Acme Supply:Warehouse Fit-out", (string)data["Customers"].Single(c => (string)c["QBDId"] == "30000002-1")["FullyQualifiedName"]);
-			Assert.Equal("Widget", (string)data["Items"].Single(i => (string)i["QBDId"] == "40000002-1")["Name"]);
+			JToken acme = data["Customers"].Single(c => (string)c["QBDId"] == "30000001-1")["BillAddr"];
+			Assert.Equal(("12 Main Street", "Suite 4"), ((string)acme["Line1"], (string)acme["Line2"]));
+			JToken widget = data["Items"].Single(i => (string)i["QBDId"] == "40000002-1");
+			Assert.Equal(("Widget", "-3"), ((string)widget["Name"], (string)widget["QuantityOnHand"]));
 			Assert.Equal("Deliveries before noon only.", (string)Assert.Single(data["CustomerNotes"])["Note"]);
 		}
 

@@ -2,6 +2,7 @@ using QBFC13Lib;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -68,6 +69,7 @@ namespace QuickBooksSync.Tests {
 
 		[Fact]
 		public void CustomersAndItemsSyncedSinceTheirLastChangeAreLeftOut() {
+			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QBCompany", "CustomerSynced.xml"));
 			QBCustomerSynced.Save(new QBCustomerSynced { QBID = "30000001-1", SyncedDate = DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss") });
 			Assert.Equal(new[] { "30000002-1", "30000003-1" }, QBCustomer.GetQBCustomers().Keys.Cast<string>().OrderBy(k => k));
 

@@ -184,13 +184,31 @@ namespace QuickBooksSync.Tests {
 			Assert.Equal((false, true, 300000), (_main.Visible, timer.Enabled, timer.Interval));
 
 			DateTime before = DateTime.Now;
+			QBFC13Lib.QBSessionManager earlier = QBHelpers.QBCommunication.QBSessionManager;
 			Click(_main, "timer1_Tick");
 			WaitForTheRun();
 			Assert.True(timer.Enabled);
+			Assert.Throws<System.Runtime.InteropServices.COMException>(() => earlier.DoRequests(earlier.CreateMsgSetRequest("US", 13, 0)));
 			Settings.Reload();
 			Assert.InRange((DateTime)Settings["QBLastExportDate"], before.AddSeconds(-1), DateTime.Now);
 			AssertSynced();
 			Click(_main, "btnAutorun_Click", _main);
+		}
+
+		[Fact]
+		public void ADailyRunStartsOnlyWhenNoneStartedInItsMinute() {
+			Settings["TimeHour"] = DateTime.Now.Hour.ToString();
+			OpenMain(true);
+			Answering(DialogResult.OK, () => Click(_main, "btnAutorun_Click", _main));
+			foreach (bool startedThisMinute in new[] { true, false }) {
+				DateTime now = DateTime.Now;
+				(Settings["TimeHour"], Settings["TimeMinute"]) = (now.Hour.ToString(), now.Minute.ToString());
+				Settings["QBLastExportDate"] = startedThisMinute ? now : now.AddDays(-1);
+				Click(_main, "timer1_Tick");
+				Assert.Equal(!startedThisMinute, Get<bool>(_main, "_IsAutoRunning"));
+			}
+			Click(_main, "btnAutorun_Click", _main);
+			WaitForTheRun();
 		}
 
 		[Fact]

@@ -3,6 +3,7 @@ using QBFC13Lib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
 using Xunit;
 
 namespace QuickBooksSync.Tests {
@@ -32,6 +33,23 @@ namespace QuickBooksSync.Tests {
 			Assert.Equal("discount", Exists("Spring Discount"));
 			Assert.Equal(ret.TxnID.GetValue(), (string)Record(_standIns.ServiceData, "Invoices", "301")["QBDId"]);
 			Assert.Equal(ret.TxnID.GetValue(), QBInvoice.Exist(ref msg, "1001").TxnID.GetValue());
+		}
+
+		[Fact]
+		public void ModifiedInvoiceTakesItsClassAtTheLevelTheCompanyChose() {
+			string msg = "";
+			QBInvoice invoice = ServiceSync.GetInvoices(ref msg, Company.URL, Company.Key, Company.Token).Single(i => i.InvoiceNo == "1002");
+			IInvoiceRet added = invoice.Add(ref msg, Company);
+			invoice.listLine.ForEach(line => line.Class = "Remodels");
+			(invoice.TxnID, invoice.EditSequence) = (added.TxnID.GetValue(), added.EditSequence.GetValue());
+			Company.ClassImportType = QBClassImportType.importLevelCompany;
+			Assert.NotNull(invoice.Mod(ref msg, Company));
+
+			XmlDocument file = new();
+			file.Load(Company.Path);
+			XmlNode saved = file.SelectSingleNode("//Invoice[RefNumber='1002']");
+			Assert.Equal("Remodels", saved.SelectSingleNode("ClassRef/FullName")?.InnerText);
+			Assert.Null(saved.SelectSingleNode("InvoiceLineRet/ClassRef"));
 		}
 
 		private static string Exists(string item) {
