@@ -271,7 +271,11 @@ namespace QuickBooksSync
 									msgResult += "Cannot add new Class \"" + qbClassName + "\" into QuickBooks.";
 								}
 							}
-							catch { }
+							catch (Exception ex)
+							{
+								if (msgResult != "") msgResult += "\n";
+								msgResult += "Cannot add new Class \"" + qbClassName + "\" into QuickBooks. " + ex.Message;
+							}
 						}
 					}
 				}
@@ -532,7 +536,11 @@ namespace QuickBooksSync
 										msgResult += "Cannot add new Class \"" + invLine.Class + "\" into QuickBooks.";
 									}
 								}
-								catch { }
+								catch (Exception ex)
+								{
+									if (msgResult != "") msgResult += "\n";
+									msgResult += "Cannot add new Class \"" + invLine.Class + "\" into QuickBooks. " + ex.Message;
+								}
 							}
 						}
 
@@ -1064,7 +1072,11 @@ namespace QuickBooksSync
 										msgResult += "Cannot add new Class \"" + invLine.Class + "\" into QuickBooks.";
 									}
 								}
-								catch { }
+								catch (Exception ex)
+								{
+									if (msgResult != "") msgResult += "\n";
+									msgResult += "Cannot add new Class \"" + invLine.Class + "\" into QuickBooks. " + ex.Message;
+								}
 							}
 						}
 						if (invLine.IsDiscount == true)

@@ -202,12 +202,13 @@ namespace QuickBooksSync
                 }
                 else if (!string.IsNullOrEmpty(PaymentMethod))
                 {
-                    // A method missing from the cached table is created on the fly. The cached
-                    // table is not updated, so later payments that use it will call Create again.
+                    // A method missing from the cached table is created on the fly and added to
+                    // the table, so later payments that use it refer to it.
                     IPaymentMethodRet providerResult = QBPaymentMethod.Create(ref msg, PaymentMethod);
                     if (providerResult != null)
                     {
                         rp.PaymentMethodRef.FullName.SetValue(providerResult.Name.GetValue());
+                        Constants.HashQBPaymentMethod[this.PaymentMethod.ToLower().Replace(" ", "")] = providerResult.Name.GetValue();
                     }
                 }
                 else

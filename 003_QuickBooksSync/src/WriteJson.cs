@@ -117,25 +117,23 @@ namespace QuickBooksSync
                         }
 
                         result += "\"BillAddr\":{";
-                        // An empty string and a missing line both give an empty Line1. Only double
-                        // quotes are escaped here, so a backslash or control character in the text
-                        // can still break the JSON.
+                        // An empty string and a missing line both give an empty Line1.
                         if (bAddr1 != "")
-                            result += "\"Line1\":\"" + bAddr1.Replace("\"", "\\\"") + "\",";
+                            result += "\"Line1\":\"" + Escape(bAddr1) + "\",";
                         else
                             result += "\"Line1\":\"\",";
                         if (bAddr2 != "")
-                            result += "\"Line2\":\"" + bAddr2.Replace("\"", "\\\"") + "\",";
+                            result += "\"Line2\":\"" + Escape(bAddr2) + "\",";
                         else
                             result += "\"Line2\":\"\",";
 
                         if (cusRet.BillAddress.City != null)
-                            result += "\"City\":\"" + cusRet.BillAddress.City.Replace("\"", "\\\"") + "\",";
+                            result += "\"City\":\"" + Escape(cusRet.BillAddress.City) + "\",";
                         else
                             result += "\"City\":\"\",";
 
                         if (cusRet.BillAddress.State != null)
-                            result += "\"CountrySubDivisionCode\":\"" + cusRet.BillAddress.State.Replace("\"", "\\\"") + "\",";
+                            result += "\"CountrySubDivisionCode\":\"" + Escape(cusRet.BillAddress.State) + "\",";
                         else
                             result += "\"CountrySubDivisionCode\":\"\",";
 
@@ -143,7 +141,7 @@ namespace QuickBooksSync
                         // trailing comma. The "}," that follows separates this object from the
                         // next field.
                         if (cusRet.BillAddress.PostalCode != null)
-                            result += "\"PostalCode\":\"" + cusRet.BillAddress.PostalCode.Replace("\"", "\\\"") + "\"";
+                            result += "\"PostalCode\":\"" + Escape(cusRet.BillAddress.PostalCode) + "\"";
                         else
                             result += "\"PostalCode\":\"\"";
                         result += "},";
@@ -224,51 +222,51 @@ namespace QuickBooksSync
 
                         result += "\"ShipAddr\":{";
                         if (sAddr1 != "")
-                            result += "\"Line1\":\"" + sAddr1.Replace("\"", "\\\"") + "\",";
+                            result += "\"Line1\":\"" + Escape(sAddr1) + "\",";
                         else
                             result += "\"Line1\":\"\",";
                         if (sAddr2 != "")
-                            result += "\"Line2\":\"" + sAddr2.Replace("\"", "\\\"") + "\",";
+                            result += "\"Line2\":\"" + Escape(sAddr2) + "\",";
                         else
                             result += "\"Line2\":\"\",";
 
                         if (cusRet.ShipAddress.City != null)
-                            result += "\"City\":\"" + cusRet.ShipAddress.City.Replace("\"", "\\\"") + "\",";
+                            result += "\"City\":\"" + Escape(cusRet.ShipAddress.City) + "\",";
                         else
                             result += "\"City\":\"\",";
 
                         if (cusRet.ShipAddress.State != null)
-                            result += "\"CountrySubDivisionCode\":\"" + cusRet.ShipAddress.State.Replace("\"", "\\\"") + "\",";
+                            result += "\"CountrySubDivisionCode\":\"" + Escape(cusRet.ShipAddress.State) + "\",";
                         else
                             result += "\"CountrySubDivisionCode\":\"\",";
 
                         if (cusRet.ShipAddress.PostalCode != null)
-                            result += "\"PostalCode\":\"" + cusRet.ShipAddress.PostalCode.Replace("\"", "\\\"") + "\"";
+                            result += "\"PostalCode\":\"" + Escape(cusRet.ShipAddress.PostalCode) + "\"";
                         else
                             result += "\"PostalCode\":\"\"";
                         result += "},";
                     }
 
                     if (cusRet.GivenName != null)
-                        result += "\"GivenName\":\"" + cusRet.GivenName.Replace("\"", "\\\"") + "\",";
+                        result += "\"GivenName\":\"" + Escape(cusRet.GivenName) + "\",";
                     else
                         result += "\"GivenName\":\"\",";
 
                     if (cusRet.FamilyName != null)
-                        result += "\"FamilyName\":\"" + cusRet.FamilyName.Replace("\"", "\\\"") + "\",";
+                        result += "\"FamilyName\":\"" + Escape(cusRet.FamilyName) + "\",";
                     else
                         result += "\"FamilyName\":\"\",";
 
                     // FullName and Name are used without a null check. If either is null, the
                     // exception is caught below and the method returns an empty string.
-                    result += "\"FullyQualifiedName\":\"" + cusRet.FullName.Replace("\"", "\\\"") + "\",";
+                    result += "\"FullyQualifiedName\":\"" + Escape(cusRet.FullName) + "\",";
 
                     if (cusRet.CompanyName != null)
-                        result += "\"CompanyName\":\"" + cusRet.CompanyName.Replace("\"", "\\\"") + "\",";
+                        result += "\"CompanyName\":\"" + Escape(cusRet.CompanyName) + "\",";
                     else
                         result += "\"CompanyName\":\"\",";
 
-                    result += "\"DisplayName\":\"" + cusRet.Name.Replace("\"", "\\\"") + "\",";
+                    result += "\"DisplayName\":\"" + Escape(cusRet.Name) + "\",";
 
                     // bool.ToString() gives "True" or "False", capitalised. That differs from the
                     // lower-case "true"/"false" written for Taxable and IsJob.
@@ -280,7 +278,7 @@ namespace QuickBooksSync
                     if (cusRet.Phone != null)
                     {
                         result += "\"PrimaryPhone\":{";
-                        result += "\"FreeFormNumber\":\"" + cusRet.Phone.Replace("\"", "\\\"") + "\"";
+                        result += "\"FreeFormNumber\":\"" + Escape(cusRet.Phone) + "\"";
                         result += "},";
                     }
                     else
@@ -293,7 +291,7 @@ namespace QuickBooksSync
                     if (cusRet.AltPhone != null)
                     {
                         result += "\"Mobile\":{";
-                        result += "\"FreeFormNumber\":\"" + cusRet.AltPhone.Replace("\"", "\\\"") + "\"";
+                        result += "\"FreeFormNumber\":\"" + Escape(cusRet.AltPhone) + "\"";
                         result += "},";
                     }
                     else
@@ -306,7 +304,7 @@ namespace QuickBooksSync
                     if (cusRet.Email != null)
                     {
                         result += "\"PrimaryEmailAddr\":{";
-                        result += "\"Address\":\"" + cusRet.Email.Replace("\"", "\\\"") + "\"";
+                        result += "\"Address\":\"" + Escape(cusRet.Email) + "\"";
                         result += "},";
                     }
                     else
@@ -318,7 +316,7 @@ namespace QuickBooksSync
 
                     if (cusRet.PreferredPaymentMethod != null)
                     {
-                        result += "\"PreferredPaymentMethod\":\"" + cusRet.PreferredPaymentMethod.Replace("\"", "\\\"") + "\",";
+                        result += "\"PreferredPaymentMethod\":\"" + Escape(cusRet.PreferredPaymentMethod) + "\",";
                     }
                     else
                     {
@@ -451,26 +449,26 @@ namespace QuickBooksSync
 
                         result += "\"BillAddr\":{";
                         if (bAddr1 != "")
-                            result += "\"Line1\":\"" + bAddr1.Replace("\"", "\\\"") + "\",";
+                            result += "\"Line1\":\"" + Escape(bAddr1) + "\",";
                         else
                             result += "\"Line1\":\"\",";
                         if (bAddr2 != "")
-                            result += "\"Line2\":\"" + bAddr2.Replace("\"", "\\\"") + "\",";
+                            result += "\"Line2\":\"" + Escape(bAddr2) + "\",";
                         else
                             result += "\"Line2\":\"\",";
 
                         if (cusRet.BillAddress.City != null)
-                            result += "\"City\":\"" + cusRet.BillAddress.City.GetValue().Replace("\"", "\\\"") + "\",";
+                            result += "\"City\":\"" + Escape(cusRet.BillAddress.City.GetValue()) + "\",";
                         else
                             result += "\"City\":\"\",";
 
                         if (cusRet.BillAddress.State != null)
-                            result += "\"CountrySubDivisionCode\":\"" + cusRet.BillAddress.State.GetValue().Replace("\"", "\\\"") + "\",";
+                            result += "\"CountrySubDivisionCode\":\"" + Escape(cusRet.BillAddress.State.GetValue()) + "\",";
                         else
                             result += "\"CountrySubDivisionCode\":\"\",";
 
                         if (cusRet.BillAddress.PostalCode != null)
-                            result += "\"PostalCode\":\"" + cusRet.BillAddress.PostalCode.GetValue().Replace("\"", "\\\"") + "\"";
+                            result += "\"PostalCode\":\"" + Escape(cusRet.BillAddress.PostalCode.GetValue()) + "\"";
                         else
                             result += "\"PostalCode\":\"\"";
                         result += "},";
@@ -543,49 +541,49 @@ namespace QuickBooksSync
 
                         result += "\"ShipAddr\":{";
                         if (sAddr1 != "")
-                            result += "\"Line1\":\"" + sAddr1.Replace("\"", "\\\"") + "\",";
+                            result += "\"Line1\":\"" + Escape(sAddr1) + "\",";
                         else
                             result += "\"Line1\":\"\",";
                         if (sAddr2 != "")
-                            result += "\"Line2\":\"" + sAddr2.Replace("\"", "\\\"") + "\",";
+                            result += "\"Line2\":\"" + Escape(sAddr2) + "\",";
                         else
                             result += "\"Line2\":\"\",";
 
                         if (cusRet.ShipAddress.City != null)
-                            result += "\"City\":\"" + cusRet.ShipAddress.City.GetValue().Replace("\"", "\\\"") + "\",";
+                            result += "\"City\":\"" + Escape(cusRet.ShipAddress.City.GetValue()) + "\",";
                         else
                             result += "\"City\":\"\",";
 
                         if (cusRet.ShipAddress.State != null)
-                            result += "\"CountrySubDivisionCode\":\"" + cusRet.ShipAddress.State.GetValue().Replace("\"", "\\\"") + "\",";
+                            result += "\"CountrySubDivisionCode\":\"" + Escape(cusRet.ShipAddress.State.GetValue()) + "\",";
                         else
                             result += "\"CountrySubDivisionCode\":\"\",";
 
                         if (cusRet.ShipAddress.PostalCode != null)
-                            result += "\"PostalCode\":\"" + cusRet.ShipAddress.PostalCode.GetValue().Replace("\"", "\\\"") + "\"";
+                            result += "\"PostalCode\":\"" + Escape(cusRet.ShipAddress.PostalCode.GetValue()) + "\"";
                         else
                             result += "\"PostalCode\":\"\"";
                         result += "},";
                     }
 
                     if (cusRet.FirstName != null)
-                        result += "\"GivenName\":\"" + cusRet.FirstName.GetValue().Replace("\"", "\\\"") + "\",";
+                        result += "\"GivenName\":\"" + Escape(cusRet.FirstName.GetValue()) + "\",";
                     else
                         result += "\"GivenName\":\"\",";
 
                     if (cusRet.LastName != null)
-                        result += "\"FamilyName\":\"" + cusRet.LastName.GetValue().Replace("\"", "\\\"") + "\",";
+                        result += "\"FamilyName\":\"" + Escape(cusRet.LastName.GetValue()) + "\",";
                     else
                         result += "\"FamilyName\":\"\",";
 
-                    result += "\"FullyQualifiedName\":\"" + cusRet.FullName.GetValue().Replace("\"", "\\\"") + "\",";
+                    result += "\"FullyQualifiedName\":\"" + Escape(cusRet.FullName.GetValue()) + "\",";
 
                     if (cusRet.CompanyName != null)
-                        result += "\"CompanyName\":\"" + cusRet.CompanyName.GetValue().Replace("\"", "\\\"") + "\",";
+                        result += "\"CompanyName\":\"" + Escape(cusRet.CompanyName.GetValue()) + "\",";
                     else
                         result += "\"CompanyName\":\"\",";
 
-                    result += "\"DisplayName\":\"" + cusRet.Name.GetValue().Replace("\"", "\\\"") + "\",";
+                    result += "\"DisplayName\":\"" + Escape(cusRet.Name.GetValue()) + "\",";
 
                     // Active comes through as "True" or "False" from bool.ToString(), the same as
                     // in the other overload.
@@ -594,7 +592,7 @@ namespace QuickBooksSync
                     if (cusRet.Phone != null)
                     {
                         result += "\"PrimaryPhone\":{";
-                        result += "\"FreeFormNumber\":\"" + cusRet.Phone.GetValue().Replace("\"", "\\\"") + "\"";
+                        result += "\"FreeFormNumber\":\"" + Escape(cusRet.Phone.GetValue()) + "\"";
                         result += "},";
                     }
                     else
@@ -607,7 +605,7 @@ namespace QuickBooksSync
                     if (cusRet.AltPhone != null)
                     {
                         result += "\"Mobile\":{";
-                        result += "\"FreeFormNumber\":\"" + cusRet.AltPhone.GetValue().Replace("\"", "\\\"") + "\"";
+                        result += "\"FreeFormNumber\":\"" + Escape(cusRet.AltPhone.GetValue()) + "\"";
                         result += "},";
                     }
                     else
@@ -620,7 +618,7 @@ namespace QuickBooksSync
                     if (cusRet.Email != null)
                     {
                         result += "\"PrimaryEmailAddr\":{";
-                        result += "\"Address\":\"" + cusRet.Email.GetValue().Replace("\"", "\\\"") + "\"";
+                        result += "\"Address\":\"" + Escape(cusRet.Email.GetValue()) + "\"";
                         result += "},";
                     }
                     else
@@ -634,7 +632,7 @@ namespace QuickBooksSync
                     // its ID.
                     if (cusRet.PreferredPaymentMethodRef != null)
                     {
-                        result += "\"PreferredPaymentMethod\":\"" + cusRet.PreferredPaymentMethodRef.FullName.GetValue().Replace("\"", "\\\"") + "\",";
+                        result += "\"PreferredPaymentMethod\":\"" + Escape(cusRet.PreferredPaymentMethodRef.FullName.GetValue()) + "\",";
                     }
                     else
                     {
@@ -681,9 +679,9 @@ namespace QuickBooksSync
                 result += "\"Item\":{";
                 {
                     result += "\"QBDId\":\"" + item.Id + "\",";
-                    result += "\"Name\":\"" + item.Name.Replace("\"", "\\\"") + "\",";
-                    result += "\"Description\":\"" + item.Description.Replace("\"", "\\\"") + "\",";
-                    result += "\"PartNumber\":\"" + item.PartNumber.Replace("\"", "\\\"") + "\",";
+                    result += "\"Name\":\"" + Escape(item.Name) + "\",";
+                    result += "\"Description\":\"" + Escape(item.Description) + "\",";
+                    result += "\"PartNumber\":\"" + Escape(item.PartNumber) + "\",";
                     // Price and Cost use the current culture's number format. Under a culture with
                     // comma decimals, 12.5 is written as "12,5".
                     result += "\"Price\":\"" + item.Price + "\",";
@@ -721,6 +719,13 @@ namespace QuickBooksSync
                 Log.Add(ex);
                 return "";
             }
+        }
+
+        /// <summary>Text as it goes between the quotes of a JSON string, with quotes, backslashes and control characters escaped.</summary>
+        private static string Escape(string text)
+        {
+            string quoted = JsonConvert.ToString(text);
+            return quoted.Substring(1, quoted.Length - 2);
         }
     }
 }

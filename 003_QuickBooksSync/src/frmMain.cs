@@ -1310,6 +1310,12 @@ namespace QuickBooksSync
                     // balloons and ends with "0 Invoices have been imported."
                     if (invoices != null)
                     {
+                        // The terms, classes and sales tax that this company file already holds,
+                        // so that invoices refer to them instead of trying to add them again.
+                        Constants.HashQBTerms = QBTerms.GetQBTerms() ?? new Hashtable();
+                        Constants.HashQBClass = QBClass.GetAll();
+                        Constants.HashQBItemsSalesTax = QBItem.GetItemSalesTaxs() ?? new Hashtable();
+                        Constants.HashQBSalesTaxCode = QBSalesTaxCode.GetTaxCodes() ?? new Hashtable();
                         BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Invoice import…", ToolTipIcon.Info)));
                         // Each balloon is followed by a 500 ms sleep on the worker thread, so
                         // every invoice adds at least half a second: 120 invoices take at least 60
@@ -1407,6 +1413,7 @@ namespace QuickBooksSync
                     payments = ServiceSync.GetPayments(ref err, comp.URL, comp.Key, comp.Token);
                     if (payments != null)
                     {
+                        Constants.HashQBPaymentMethod = QBPaymentMethod.GetPaymentMethods() ?? new Hashtable();
                         BeginInvoke(new MethodInvoker(() => notifyGrow.ShowBalloonTip(500, "ElroTix QuickBooks Integration", "Payment Import", ToolTipIcon.Info)));
                         System.Threading.Thread.Sleep(500);
                         for (int i = 0; i < payments.Count; i++)

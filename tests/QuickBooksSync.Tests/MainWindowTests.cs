@@ -75,8 +75,13 @@ namespace QuickBooksSync.Tests {
 			JObject data = _standIns.ServiceData;
 			Assert.All(data["Customers"], c => Assert.Equal(QBCustomer.Exist(ref msg, (string)c["FullyQualifiedName"], null, false).ListID, (string)c["QBDId"]));
 			Assert.All(data["Items"].Concat(data["Invoices"]).Concat(data["Payments"]), r => Assert.False(string.IsNullOrEmpty((string)r["QBDId"])));
-			Assert.Equal(80, QBInvoice.Exist(ref msg, "1001").BalanceRemaining.GetValue());
+			Assert.Equal(81, QBInvoice.Exist(ref msg, "1001").BalanceRemaining.GetValue());
 			Assert.NotNull(QBInvoice.Exist(ref msg, "1002"));
+			// The terms and payment method that the company file already holds, and the sales tax item the run imported.
+			System.Xml.XmlDocument file = new();
+			file.Load(_standIns.Company.Path);
+			Assert.Equal(new[] { "Net 30", "County Sales Tax", "Check" }, new[] { "Invoice[RefNumber='1001']/TermsRef", "Invoice[RefNumber='1001']/ItemSalesTaxRef", "ReceivePayment[RefNumber='5001']/PaymentMethodRef" }
+				.Select(path => file.SelectSingleNode("//" + path + "/FullName")?.InnerText));
 			string log = File.ReadAllText(Path.Combine(_syncLogs, "Sync(" + DateTime.Today.ToString("MM-dd-yyyy") + ").txt"));
 			Assert.Contains(" Transaction Invoice Number: 1002 ... DONE.", log);
 			Assert.Contains(" Payment ref #: 5002 ... DONE.", log);

@@ -80,6 +80,19 @@ namespace QuickBooksSync.Tests {
 		}
 
 		[Fact]
+		public void APaymentMethodNewToTheFileIsAddedOnceAndKeptForLaterPayments() {
+			string msg = "";
+			QBPayment payment = ServiceSync.GetPayments(ref msg, Company.URL, Company.Key, Company.Token).Single(p => p.RefNumber == "5002");
+			(payment.PaymentMethod, payment.TotalAmount, payment.lstInvoice) = ("Visa", 25, new List<QBInvoice>());
+			Assert.NotNull(payment.Add(ref msg, Company));
+			Assert.NotNull(payment.Add(ref msg, Company));
+
+			XmlDocument file = new();
+			file.Load(Company.Path);
+			Assert.Equal(2, file.SelectNodes("//ReceivePayment[PaymentMethodRef/FullName='Visa']").Count);
+		}
+
+		[Fact]
 		public void NegativePaymentBecomesACreditMemoPaidOutByCheck() {
 			string msg = "";
 			QBPayment refund = ServiceSync.GetPayments(ref msg, Company.URL, Company.Key, Company.Token).Single(p => p.RefNumber == "5002");
