@@ -60,7 +60,7 @@ namespace CactusControls
         /// </summary>
         /// <param name="sender">parameter for system</param>
         /// <param name="e">parameter for system</param>
-        private void Picture_MouseHorver(object sender, EventArgs e)
+        private void Picture_MouseHover(object sender, EventArgs e)
         {
             // MouseHover fires after the pointer has rested on the icon. It reloads the same hover
             // image that MouseEnter already set.
@@ -142,7 +142,7 @@ namespace CactusControls
             this.picIcon.Click += new System.EventHandler(this.Button_Click);
             this.picIcon.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.picIcon.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picIcon.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picIcon.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // MaximizeIcon
             // 
@@ -208,7 +208,7 @@ namespace CactusControls
         /// </summary>
         /// <param name="sender">parameter for system</param>
         /// <param name="e">parameter for system</param>
-        private void Picture_MouseHorver(object sender, EventArgs e)
+        private void Picture_MouseHover(object sender, EventArgs e)
         {
             GetImage(picIcon, "iconminimize_hover");
         }
@@ -283,7 +283,7 @@ namespace CactusControls
             this.picIcon.Click += new System.EventHandler(this.Button_Click);
             this.picIcon.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.picIcon.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picIcon.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picIcon.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // MinimizeIcon
             // 
@@ -349,7 +349,7 @@ namespace CactusControls
         /// </summary>
         /// <param name="sender">parameter for system</param>
         /// <param name="e">parameter for system</param>
-        private void Picture_MouseHorver(object sender, EventArgs e)
+        private void Picture_MouseHover(object sender, EventArgs e)
         {
             GetImage(picIcon, "iconclose_hover");
         }
@@ -424,7 +424,7 @@ namespace CactusControls
             this.picIcon.Click += new System.EventHandler(this.Button_Click);
             this.picIcon.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.picIcon.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picIcon.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picIcon.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // CloseIcon
             // 
@@ -526,7 +526,7 @@ namespace CactusControls
         /// </summary>
         /// <param name="sender">parameter for system</param>
         /// <param name="e">parameter for system</param>
-        private void Picture_MouseHorver(object sender, EventArgs e)
+        private void Picture_MouseHover(object sender, EventArgs e)
         {
             GetImage(picLeft, "white_left_hover");
             GetImage(picRight, "white_right_hover");
@@ -633,7 +633,7 @@ namespace CactusControls
             this.picLeft.Click += new System.EventHandler(this.Button_Click);
             this.picLeft.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.picLeft.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picLeft.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picLeft.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // picRight
             // 
@@ -647,7 +647,7 @@ namespace CactusControls
             this.picRight.Click += new System.EventHandler(this.Button_Click);
             this.picRight.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.picRight.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picRight.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picRight.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // picCenter
             // 
@@ -663,7 +663,7 @@ namespace CactusControls
             this.picCenter.Click += new System.EventHandler(this.Button_Click);
             this.picCenter.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.picCenter.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picCenter.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picCenter.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // lblText
             // 
@@ -680,7 +680,7 @@ namespace CactusControls
             this.lblText.Click += new System.EventHandler(this.Button_Click);
             this.lblText.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.lblText.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.lblText.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.lblText.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // WhiteButton
             // 
@@ -711,7 +711,7 @@ namespace CactusControls
     {
         private PictureBox picCenter;
         private PictureBox picLeft;
-        private PictureBox picRigth;
+        private PictureBox picRight;
         private Label lblText;
         Assembly cAssembly = Assembly.GetExecutingAssembly();
         private System.ComponentModel.IContainer components = null;
@@ -724,7 +724,7 @@ namespace CactusControls
             // There is no catch here, so any missing "blue_" resource makes the constructor throw.
             InitializeComponent();
             picLeft.Image = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images.blue_left.png"));
-            picRigth.Image = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images.blue_right.png"));
+            picRight.Image = Image.FromStream(cAssembly.GetManifestResourceStream("CactusControls.Images.blue_right.png"));
             // Stretch is set before the background so the center strip fills its width from the
             // first paint.
             picCenter.BackgroundImageLayout = ImageLayout.Stretch;
@@ -762,7 +762,7 @@ namespace CactusControls
             // All pieces share these handlers, so they change together. This also runs when focus
             // leaves the button, through the Leave event.
             GetImage(picLeft, "blue_left");
-            GetImage(picRigth, "blue_right");
+            GetImage(picRight, "blue_right");
             GetCenterImage(picCenter, "blue_center");
         }
 
@@ -774,7 +774,7 @@ namespace CactusControls
         private void Picture_MouseEnter(object sender, EventArgs e)
         {
             GetImage(picLeft, "blue_left_hover");
-            GetImage(picRigth, "blue_right_hover");
+            GetImage(picRight, "blue_right_hover");
             GetCenterImage(picCenter, "blue_center_hover");
         }
 
@@ -783,10 +783,10 @@ namespace CactusControls
         /// </summary>
         /// <param name="sender">parameter for system</param>
         /// <param name="e">parameter for system</param>
-        private void Picture_MouseHorver(object sender, EventArgs e)
+        private void Picture_MouseHover(object sender, EventArgs e)
         {
             GetImage(picLeft, "blue_left_hover");
-            GetImage(picRigth, "blue_right_hover");
+            GetImage(picRight, "blue_right_hover");
             GetCenterImage(picCenter, "blue_center_hover");
         }
         #endregion
@@ -867,11 +867,11 @@ namespace CactusControls
             this.picCenter = new System.Windows.Forms.PictureBox();
             this.lblText = new System.Windows.Forms.Label();
             this.picLeft = new System.Windows.Forms.PictureBox();
-            this.picRigth = new System.Windows.Forms.PictureBox();
+            this.picRight = new System.Windows.Forms.PictureBox();
             ((System.ComponentModel.ISupportInitialize)(this.picCenter)).BeginInit();
             this.picCenter.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.picLeft)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.picRigth)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picRight)).BeginInit();
             this.SuspendLayout();
             // 
             // picCenter
@@ -888,7 +888,7 @@ namespace CactusControls
             this.picCenter.Click += new System.EventHandler(this.Button_Click);
             this.picCenter.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.picCenter.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picCenter.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picCenter.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // lblText
             // 
@@ -905,7 +905,7 @@ namespace CactusControls
             this.lblText.Click += new System.EventHandler(this.Button_Click);
             this.lblText.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.lblText.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.lblText.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.lblText.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // picLeft
             // 
@@ -919,27 +919,27 @@ namespace CactusControls
             this.picLeft.Click += new System.EventHandler(this.Button_Click);
             this.picLeft.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
             this.picLeft.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picLeft.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picLeft.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
-            // picRigth
+            // picRight
             // 
-            this.picRigth.Anchor = System.Windows.Forms.AnchorStyles.Right;
-            this.picRigth.Location = new System.Drawing.Point(107, 0);
-            this.picRigth.Name = "picRigth";
-            this.picRigth.Size = new System.Drawing.Size(13, 26);
-            this.picRigth.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.picRigth.TabIndex = 1;
-            this.picRigth.TabStop = false;
-            this.picRigth.Click += new System.EventHandler(this.Button_Click);
-            this.picRigth.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
-            this.picRigth.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
-            this.picRigth.MouseHover += new System.EventHandler(this.Picture_MouseHorver);
+            this.picRight.Anchor = System.Windows.Forms.AnchorStyles.Right;
+            this.picRight.Location = new System.Drawing.Point(107, 0);
+            this.picRight.Name = "picRight";
+            this.picRight.Size = new System.Drawing.Size(13, 26);
+            this.picRight.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.picRight.TabIndex = 1;
+            this.picRight.TabStop = false;
+            this.picRight.Click += new System.EventHandler(this.Button_Click);
+            this.picRight.MouseEnter += new System.EventHandler(this.Picture_MouseEnter);
+            this.picRight.MouseLeave += new System.EventHandler(this.Picture_MouseLeave);
+            this.picRight.MouseHover += new System.EventHandler(this.Picture_MouseHover);
             // 
             // BlueButton
             // 
             this.BackColor = System.Drawing.Color.White;
             this.Controls.Add(this.picCenter);
-            this.Controls.Add(this.picRigth);
+            this.Controls.Add(this.picRight);
             this.Controls.Add(this.picLeft);
             this.Size = new System.Drawing.Size(120, 26);
             this.UseVisualStyleBackColor = false;
@@ -948,7 +948,7 @@ namespace CactusControls
             ((System.ComponentModel.ISupportInitialize)(this.picCenter)).EndInit();
             this.picCenter.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.picLeft)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.picRigth)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.picRight)).EndInit();
             this.ResumeLayout(false);
 
         }
