@@ -58,7 +58,7 @@ namespace QbXml {
 					XmlUtils.SetElementValue(req, "MaxReturned", (maxReturned <= 0 ? MAX_RETURNED : maxReturned).ToString());
 					req.SetAttribute("requestID", _queryId.ToString());
 					_queryId++;
-					bool isError = false;
+					bool iteratorEnded = false;
 
 					while (true) {
 						cancelToken.ThrowIfCancellationRequested();
@@ -83,7 +83,7 @@ namespace QbXml {
 						XmlElement res = parseResult(result, respNode);
 						if (res != null) {
 							processResult(res);
-							if ((iter) == null) {
+							if (iter == null) {
 								iter = res.GetAttribute("iteratorID");
 							}
 							string rem_cnt = res.GetAttribute("iteratorRemainingCount");
@@ -94,11 +94,11 @@ namespace QbXml {
 								// Continue
 								continue;
 							} else
-								isError = true;
+								iteratorEnded = true;
 						}
 						break;
 					}
-					if (!isError && iter != null) {
+					if (!iteratorEnded && iter != null) {
 						req.SetAttribute("iterator", "Stop");
 						req.SetAttribute("iteratorID", iter);
 						using (CancellationTokenRegistration r = cancelToken.Register(() => session.Close())) {

@@ -16,7 +16,7 @@ namespace QbXml {
 		public short MajorVersion => RequestProcessor.MajorVersion;
 		public short MinorVersion => RequestProcessor.MinorVersion;
 
-		private const uint CannnotStartQB = 0x80040408;
+		private const uint CannotStartQB = 0x80040408;
 		private const uint NoQBPermission = 0x8004041A;
 		private const uint QBIsShowingDialog = 0x80040414;
 
@@ -42,7 +42,7 @@ namespace QbXml {
 				// ErrorCode is a negative int for these HRESULTs, so it is cast to uint to match
 				// the hex constants.
 				switch ((uint)e.ErrorCode) {
-					case CannnotStartQB:
+					case CannotStartQB:
 						// ERROR_CODE_CANNOT_OPEN_QUICKBOOKS_COMPANY_FILE
 						//	ERROR_CODE_CANNOT_CONNECT_TO_QUICKBOOKS_SERVICE
 						//				ERROR_MESSAGE_CANNOT_CONNECT_TO_QUICKBOOKS

@@ -100,11 +100,11 @@ namespace QbXml {
 				string[] path_parts = path.Split('/');
 
 				foreach (string p in path_parts) {
-					XmlElement default_p = el.GetFirstChildElement(p.Trim());
-					if (default_p == null) {
-						default_p = (XmlElement)el.AppendChild(doc.CreateElement(p.Trim()));
+					XmlElement child_el = el.GetFirstChildElement(p.Trim());
+					if (child_el == null) {
+						child_el = (XmlElement)el.AppendChild(doc.CreateElement(p.Trim()));
 					}
-					el = default_p;
+					el = child_el;
 				}
 				if (!string.IsNullOrEmpty(value)) {
 					el.AppendChild(doc.CreateTextNode(value));
