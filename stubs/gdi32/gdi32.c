@@ -1,6 +1,6 @@
 /* Stand-in for Gdi32.dll's CreateRoundRectRgn, the one Win32 call the forms make. Under Mono a
    region handle is a libgdiplus GpRegion, which Region.FromHrgn wraps, so this builds the rectangle
-   with rounded corners as one. 003's build compiles it with gcc into libgdi32.so, and the <dllmap>
+   with rounded corners as one. The program's build compiles it with gcc into libgdi32.so, and the <dllmap>
    in its App.config sends Gdi32.dll there. */
 typedef struct GpPath GpPath;
 typedef struct GpRegion GpRegion;
