@@ -17,12 +17,12 @@ namespace QuickBooksSync
         // The application name the program registers with QuickBooks.
         public const string cRealmName = cAPP_NAME;
         // The highest qbXML major version the program asks for.
-        public const short minorVersion = 12;
+        public const short maxQBXmlVersion = 12;
 
         public const string cOWNER_FIELDS = "{02935823-546C-4DDE-B061-C693099BE2AF}";
         public const string cDATE_FORMAT = "MM/dd/yyyy";
-        public const string cDOUBLE_FOMAT = "###,##0.00";
-        public const string cCURRENCY_FOMAT = "$###,##0.00";
+        public const string cDOUBLE_FORMAT = "###,##0.00";
+        public const string cCURRENCY_FORMAT = "$###,##0.00";
         public static string accesskey = "";
         public const bool cISTested = false;
 
@@ -55,8 +55,8 @@ namespace QuickBooksSync
             QBFC13Lib.QBSessionManager oSessionMgr = QBCommunication.QBSessionManager;
             // Takes the last entry of the supported qbXML version list; an empty list gives index
             // -1 and GetValue throws.
-            var XMLCount = ((IQBSessionManager)oSessionMgr).QBXMLVersionsForSession.GetLength(0);
-            string qbXMLVersion = ((IQBSessionManager)oSessionMgr).QBXMLVersionsForSession.GetValue(XMLCount - 1).ToString();
+            var XMLCount = oSessionMgr.QBXMLVersionsForSession.GetLength(0);
+            string qbXMLVersion = oSessionMgr.QBXMLVersionsForSession.GetValue(XMLCount - 1).ToString();
             // Version strings carrying a "CA" or "UK" prefix mark a non-US edition; anything else
             // is treated as US.
             if (qbXMLVersion.StartsWith("CA"))
@@ -80,7 +80,7 @@ namespace QuickBooksSync
             // check below to decide.
             requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
-            IHostQuery HostQueryRq = requestMsgSet.AppendHostQueryRq();
+            requestMsgSet.AppendHostQueryRq();
 
             IMsgSetResponse responseMsgSet = QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 

@@ -41,7 +41,7 @@ namespace QuickBooksSync
  /// Sets up the borderless, rounded window and loads the logo. It must run after
  /// InitializeComponent, because it uses picLogo and the size set there.
  /// </summary>
- private void MainInitialzeComponent()
+ private void MainInitializeComponent()
         {
 
                 this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
@@ -121,7 +121,7 @@ namespace QuickBooksSync
         public frmMain()
         {
             InitializeComponent();
-            MainInitialzeComponent();
+            MainInitializeComponent();
             try
             {
                 // These repeat the icon sizes set in the designer; any exception is ignored.
@@ -278,10 +278,9 @@ namespace QuickBooksSync
             try
             {
 
-                DialogResult result = DialogResult.OK;
 
 
-                result = MessageBox.Show("Are you sure you want to close this application?", "Confirm", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                DialogResult result = MessageBox.Show("Are you sure you want to close this application?", "Confirm", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 
 
 
@@ -301,7 +300,7 @@ namespace QuickBooksSync
                 }
 
             }
-            catch (Exception ex) { }
+            catch { }
 
         }
 
@@ -332,12 +331,11 @@ namespace QuickBooksSync
         /// as unchecked, and any value other than "True" or "False" is left as it is. It works on
         /// CurrentRow, not on the clicked row index.
         /// </summary>
-        private bool GetSelected()
+        private bool ToggleSelected()
         {
             try
             {
-                DataGridViewCheckBoxCell ckb = new DataGridViewCheckBoxCell();
-                ckb = (DataGridViewCheckBoxCell)dgvCompanies.Rows[dgvCompanies.CurrentRow.Index].Cells["colChecked"];
+                DataGridViewCheckBoxCell ckb = (DataGridViewCheckBoxCell)dgvCompanies.Rows[dgvCompanies.CurrentRow.Index].Cells["colChecked"];
 
                 if (ckb.Value == null)
                     ckb.Value = false;
@@ -383,8 +381,8 @@ namespace QuickBooksSync
                     {
                         QBCompany com = new QBCompany();
                         com.ID = comID;
-                        // The state returned by GetSelected is what UpdateSelected stores.
-                        com.IsSelected = this.GetSelected();
+                        // The state returned by ToggleSelected is what UpdateSelected stores.
+                        com.IsSelected = this.ToggleSelected();
                         com.UpdateSelected();
 
                     }
@@ -467,8 +465,8 @@ namespace QuickBooksSync
                         catch { }
                     }
 
-					QbXml.Api.Init("", "ElroTix QuickBooks Integration", 12);
-					QBHelpers.QBCommunication.CreateInstance(12);
+					QbXml.Api.Init("", Constants.cRealmName, Constants.maxQBXmlVersion);
+					QBHelpers.QBCommunication.CreateInstance(Constants.maxQBXmlVersion);
 					// A new session manager is created on every call, so each company gets its own
 					// manager instance; the previous one's session and connection are ended first.
 					try
@@ -703,8 +701,8 @@ namespace QuickBooksSync
                                             {
                                                       // Write log
                                                 fs.WriteLine(" - Import item: " + ite.Name + "... DONE"); 
-                                                string itemErr = ServiceSync.UpdateItemQBID(ref err,itemRet.ListID.GetValue(), ite.Id, comp.URL, comp.Key, comp.Token, true);
-                                                if (itemErr == "Success")
+                                                string resUpdateAPI = ServiceSync.UpdateItemQBID(ref err,itemRet.ListID.GetValue(), ite.Id, comp.URL, comp.Key, comp.Token, true);
+                                                if (resUpdateAPI == "Success")
                                                 {
                                                     QBItemSynced itemSynced = new QBItemSynced();
                                                     itemSynced.QBID = itemRet.ListID.GetValue();
@@ -1352,8 +1350,8 @@ namespace QuickBooksSync
                                         invo.TxnID = ret.TxnID.GetValue();
                                         invo.EditSequence = ret.EditSequence.GetValue();
                                         err = "";
-                                        IInvoiceRet ret1 = invo.Mod(ref err, comp);
-                                        if (ret1 != null)
+                                        IInvoiceRet modRet = invo.Mod(ref err, comp);
+                                        if (modRet != null)
                                         {                
                                             fs.WriteLine(" Transaction Invoice Number: " + invo.InvoiceNo + " ... DONE."); 
                                         }
@@ -1367,8 +1365,8 @@ namespace QuickBooksSync
                                     {
                                         err = "";
 
-                                        IInvoiceRet ret1 = invo.Add(ref err, comp);
-                                        if (ret1 != null)
+                                        IInvoiceRet addRet = invo.Add(ref err, comp);
+                                        if (addRet != null)
                                         {
 
                                             fs.WriteLine(" Transaction Invoice Number: " + invo.InvoiceNo + " ... DONE."); 
@@ -1558,7 +1556,6 @@ namespace QuickBooksSync
             {
                 this.Cursor = Cursors.AppStarting;
                 bool isSelected = false;
-                Hashtable hashCompanies = new Hashtable();
                 List<QBCompany> listCompanies = new List<QBCompany>();
 
                 for (int i = 0; i < dgvCompanies.Rows.Count; i++)
@@ -1735,7 +1732,7 @@ namespace QuickBooksSync
                             isSelected = true;
                             // Holds the same QBCompany objects as _HashCompanies, keyed by company
                             // ID.
-                            _HashSelected[comID] = (QBCompany)_HashCompanies[comID];
+                            _HashSelected[comID] = _HashCompanies[comID];
 
                         }
                     }

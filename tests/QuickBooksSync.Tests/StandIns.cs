@@ -40,8 +40,8 @@ namespace QuickBooksSync.Tests {
 			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			string companyFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".qbw");
 			File.Copy(Path.Combine(dir, "Sample.qbw"), companyFile);
-			QbXml.Api.Init("", Constants.cRealmName, Constants.minorVersion);
-			QBCommunication.CreateInstance(Constants.minorVersion);
+			QbXml.Api.Init("", Constants.cRealmName, Constants.maxQBXmlVersion);
+			QBCommunication.CreateInstance(Constants.maxQBXmlVersion);
 			QBCommunication.QBSessionManager = new QBSessionManagerClass();
 			QBCommunication.QBSessionManager.OpenConnection2("{00000000-0000-0000-0000-000000000000}", Constants.cRealmName, ENConnectionType.ctLocalQBD);
 			QBCommunication.QBSessionManager.BeginSession(companyFile, ENOpenMode.omDontCare);
