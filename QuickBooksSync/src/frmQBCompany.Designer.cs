@@ -408,7 +408,7 @@ namespace QuickBooksSync
             this.tabQBCompany.SelectedIndex = 0;
             this.tabQBCompany.Size = new System.Drawing.Size(680, 455);
             this.tabQBCompany.TabIndex = 20;
-            this.tabQBCompany.SelectedIndexChanged += new System.EventHandler(this.tabControl1_SelectedIndexChanged);
+            this.tabQBCompany.SelectedIndexChanged += new System.EventHandler(this.tabQBCompany_SelectedIndexChanged);
             // 
             // tabPage1
             // 

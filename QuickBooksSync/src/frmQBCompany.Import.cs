@@ -84,11 +84,11 @@ namespace QuickBooksSync
                                             // Looks for the customer in the company file by fully
                                             // qualified name and ListID. A null result means it
                                             // must be added.
-                                            QBCustomer qBCustomer = QBCustomer.Exist(ref xmlErrs, customer.FullyQualifiedName, customer.ListID, true);
+                                            QBCustomer qbCustomer = QBCustomer.Exist(ref xmlErrs, customer.FullyQualifiedName, customer.ListID, true);
 
-                                            Log.Add("Customer exists " + (qBCustomer != null).ToString());
+                                            Log.Add("Customer exists " + (qbCustomer != null).ToString());
 
-                                            if (qBCustomer == null) // customer not exist
+                                            if (qbCustomer == null) // customer not exist
                                             {
 
                                                     
@@ -148,8 +148,8 @@ namespace QuickBooksSync
                                                     // carries the record's ListID and its current
                                                     // EditSequence, so both are taken from the existing
                                                     // customer.
-                                                    customer.ListID = qBCustomer.ListID;
-                                                    customer.EditSequence = qBCustomer.EditSequence;
+                                                    customer.ListID = qbCustomer.ListID;
+                                                    customer.EditSequence = qbCustomer.EditSequence;
 
                                                     // If either value is empty, no update is attempted
                                                     // and the row is left unmarked.
@@ -202,7 +202,7 @@ namespace QuickBooksSync
                                                     // is only linked to the web record through its
                                                     // ListID. Its data in the company file is not
                                                     // changed.
-                                                    string updateRes = ServiceSync.UpdateCustomerQBID(ref xmlErrs, qBCustomer.ListID, sfID, _Company.URL, _Company.Key, _Company.Token, isJob);
+                                                    string updateRes = ServiceSync.UpdateCustomerQBID(ref xmlErrs, qbCustomer.ListID, sfID, _Company.URL, _Company.Key, _Company.Token, isJob);
 
                                                     if (updateRes != "Success")
                                                     {
@@ -213,7 +213,7 @@ namespace QuickBooksSync
                                                     {
                                                         // save current time for this customer
                                                         QBCustomerSynced customerSync = new QBCustomerSynced();
-                                                        customerSync.QBID = qBCustomer.ListID;
+                                                        customerSync.QBID = qbCustomer.ListID;
                                                         customerSync.SyncedDate = DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss");
                                                         QBCustomerSynced.Save(customerSync);
                                                         dgvCustomer.Rows[i].Visible = false;
@@ -293,14 +293,14 @@ namespace QuickBooksSync
                                         if (hashSFItems != null && hashSFItems[itemID] != null)
                                         {
 
-                                            QBItem qBItem = hashSFItems[itemID] as QBItem;
+                                            QBItem sfItem = hashSFItems[itemID] as QBItem;
 
                                             // ItemType must match one of these lower-case strings
                                             // exactly. Any other value leaves the row untouched:
                                             // not red and not hidden.
-                                            if (qBItem.ItemType == "inventory")
+                                            if (sfItem.ItemType == "inventory")
                                             {
-                                                QBFC13Lib.IItemInventoryRet ItemRet = qBItem.AddItemInventory(ref xmlErrs, _Company);
+                                                QBFC13Lib.IItemInventoryRet ItemRet = sfItem.AddItemInventory(ref xmlErrs, _Company);
                                                 if (ItemRet != null)
                                                 {
                                                     // update sync id
@@ -330,9 +330,9 @@ namespace QuickBooksSync
                                                     dgvItems.Rows[i].Cells["colItemName"].ToolTipText = xmlErrs;
                                                 }
                                             }
-                                            else if (qBItem.ItemType == "service")
+                                            else if (sfItem.ItemType == "service")
                                             {
-                                                QBFC13Lib.IItemServiceRet ItemRet = qBItem.AddItemService(ref xmlErrs, _Company);
+                                                QBFC13Lib.IItemServiceRet ItemRet = sfItem.AddItemService(ref xmlErrs, _Company);
                                                 if (ItemRet != null)
                                                 {
                                                     // update sync id
@@ -362,9 +362,9 @@ namespace QuickBooksSync
                                                     dgvItems.Rows[i].Cells["colItemName"].ToolTipText = xmlErrs;
                                                 }
                                             }
-                                            else if (qBItem.ItemType == "noninventory")
+                                            else if (sfItem.ItemType == "noninventory")
                                             {
-                                                QBFC13Lib.IItemNonInventoryRet ItemRet = qBItem.AddItemNonInventory(ref xmlErrs, _Company);
+                                                QBFC13Lib.IItemNonInventoryRet ItemRet = sfItem.AddItemNonInventory(ref xmlErrs, _Company);
                                                 if (ItemRet != null)
                                                 {
                                                     // update sync id
@@ -394,9 +394,9 @@ namespace QuickBooksSync
                                                     dgvItems.Rows[i].Cells["colItemName"].ToolTipText = xmlErrs;
                                                 }
                                             }
-                                            else if (qBItem.ItemType == "discount")
+                                            else if (sfItem.ItemType == "discount")
                                             {
-                                                QBFC13Lib.IItemDiscountRet ItemRet = qBItem.AddItemDiscount(ref xmlErrs, _Company);
+                                                QBFC13Lib.IItemDiscountRet ItemRet = sfItem.AddItemDiscount(ref xmlErrs, _Company);
                                                 if (ItemRet != null)
                                                 {
                                                     // update sync id
@@ -426,9 +426,9 @@ namespace QuickBooksSync
                                                     dgvItems.Rows[i].Cells["colItemName"].ToolTipText = xmlErrs;
                                                 }
                                             }
-                                            else if (qBItem.ItemType == "sales tax item")
+                                            else if (sfItem.ItemType == "sales tax item")
                                             {
-                                                QBFC13Lib.IItemSalesTaxRet ItemRet = qBItem.AddItemSalesTax(ref xmlErrs, _Company);
+                                                QBFC13Lib.IItemSalesTaxRet ItemRet = sfItem.AddItemSalesTax(ref xmlErrs, _Company);
                                                 if (ItemRet != null)
                                                 {
                                                     // update sync id
@@ -475,9 +475,9 @@ namespace QuickBooksSync
                                             // update
                                             if (hashSFItems != null && hashSFItems[itemID] != null)
                                             {
-                                                QBItem qBItem = hashSFItems[itemID] as QBItem;
+                                                QBItem sfItem = hashSFItems[itemID] as QBItem;
 
-                                                if (qBItem.ItemType == "inventory")
+                                                if (sfItem.ItemType == "inventory")
                                                 {
                                                     // A company-file item with the same name but a
                                                     // different kind cannot be updated in place. The row
@@ -490,13 +490,13 @@ namespace QuickBooksSync
                                                         // already held.
                                                         try
                                                         {
-                                                            qBItem.ListID = ORItem.ItemInventoryRet.ListID.GetValue();
-                                                            qBItem.Editsequence = ORItem.ItemInventoryRet.EditSequence.GetValue();
+                                                            sfItem.ListID = ORItem.ItemInventoryRet.ListID.GetValue();
+                                                            sfItem.Editsequence = ORItem.ItemInventoryRet.EditSequence.GetValue();
                                                         }
                                                         catch
                                                         { }
 
-                                                        QBFC13Lib.IItemInventoryRet ItemRet = qBItem.UpdateItemInventory(ref xmlErrs, _Company);
+                                                        QBFC13Lib.IItemInventoryRet ItemRet = sfItem.UpdateItemInventory(ref xmlErrs, _Company);
                                                         if (ItemRet != null)
                                                         {
                                                             // update sync id
@@ -527,19 +527,19 @@ namespace QuickBooksSync
                                                     else
                                                     {
                                                         dgvItems.Rows[i].DefaultCellStyle.BackColor = System.Drawing.Color.Red;
-                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + qBItem.Name  + ". Because of same name of different type already exists.";
+                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + sfItem.Name  + ". Because of same name of different type already exists.";
                                                     }
                                                 }
-                                                else if (qBItem.ItemType == "service")
+                                                else if (sfItem.ItemType == "service")
                                                 {
                                                     if (ORItem.ItemServiceRet != null)
                                                     {
                                                         // The ListID and edit sequence are copied from the
                                                         // record just read, so the modify request names the
                                                         // current revision of the company-file item.
-                                                        qBItem.ListID = ORItem.ItemServiceRet.ListID.GetValue();
-                                                        qBItem.Editsequence = ORItem.ItemServiceRet.EditSequence.GetValue();
-                                                        QBFC13Lib.IItemServiceRet ItemRet = qBItem.UpdateItemService(ref xmlErrs, _Company);
+                                                        sfItem.ListID = ORItem.ItemServiceRet.ListID.GetValue();
+                                                        sfItem.Editsequence = ORItem.ItemServiceRet.EditSequence.GetValue();
+                                                        QBFC13Lib.IItemServiceRet ItemRet = sfItem.UpdateItemService(ref xmlErrs, _Company);
                                                         if (ItemRet != null)
                                                         {
                                                             // update sync id
@@ -570,16 +570,16 @@ namespace QuickBooksSync
                                                     else
                                                     {
                                                         dgvItems.Rows[i].DefaultCellStyle.BackColor = System.Drawing.Color.Red;
-                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + qBItem.Name + ". Because of same name of different type already exists.";
+                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + sfItem.Name + ". Because of same name of different type already exists.";
                                                     }
                                                 }
-                                                else if (qBItem.ItemType == "noninventory")
+                                                else if (sfItem.ItemType == "noninventory")
                                                 {
                                                     if (ORItem.ItemNonInventoryRet != null)
                                                     {
-                                                        qBItem.ListID = ORItem.ItemNonInventoryRet.ListID.GetValue();
-                                                        qBItem.Editsequence = ORItem.ItemNonInventoryRet.EditSequence.GetValue();
-                                                        QBFC13Lib.IItemNonInventoryRet ItemRet = qBItem.UpdateItemNonInventory(ref xmlErrs, _Company);
+                                                        sfItem.ListID = ORItem.ItemNonInventoryRet.ListID.GetValue();
+                                                        sfItem.Editsequence = ORItem.ItemNonInventoryRet.EditSequence.GetValue();
+                                                        QBFC13Lib.IItemNonInventoryRet ItemRet = sfItem.UpdateItemNonInventory(ref xmlErrs, _Company);
                                                         if (ItemRet != null)
                                                         {
                                                             // update sync id
@@ -610,16 +610,16 @@ namespace QuickBooksSync
                                                     else
                                                     {
                                                         dgvItems.Rows[i].DefaultCellStyle.BackColor = System.Drawing.Color.Red;
-                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + qBItem.Name + ". Because of same name of different type already exists.";
+                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + sfItem.Name + ". Because of same name of different type already exists.";
                                                     }
                                                 }
-                                                else if (qBItem.ItemType == "discount")
+                                                else if (sfItem.ItemType == "discount")
                                                 {
                                                     if (ORItem.ItemDiscountRet != null)
                                                     {
-                                                        qBItem.ListID = ORItem.ItemDiscountRet.ListID.GetValue();
-                                                        qBItem.Editsequence = ORItem.ItemDiscountRet.EditSequence.GetValue();
-                                                        QBFC13Lib.IItemDiscountRet ItemRet = qBItem.UpdateItemDiscount(ref xmlErrs, _Company);
+                                                        sfItem.ListID = ORItem.ItemDiscountRet.ListID.GetValue();
+                                                        sfItem.Editsequence = ORItem.ItemDiscountRet.EditSequence.GetValue();
+                                                        QBFC13Lib.IItemDiscountRet ItemRet = sfItem.UpdateItemDiscount(ref xmlErrs, _Company);
                                                         if (ItemRet != null)
                                                         {
                                                             // update sync id
@@ -650,16 +650,16 @@ namespace QuickBooksSync
                                                     else
                                                     {
                                                         dgvItems.Rows[i].DefaultCellStyle.BackColor = System.Drawing.Color.Red;
-                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + qBItem.Name + ". Because of same name of different type already exists.";
+                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + sfItem.Name + ". Because of same name of different type already exists.";
                                                     }
                                                 }
-                                                else if (qBItem.ItemType == "sales tax item")
+                                                else if (sfItem.ItemType == "sales tax item")
                                                 {
                                                     if (ORItem.ItemSalesTaxRet != null)
                                                     {
-                                                        qBItem.ListID = ORItem.ItemSalesTaxRet.ListID.GetValue();
-                                                        qBItem.Editsequence = ORItem.ItemSalesTaxRet.EditSequence.GetValue();
-                                                        QBFC13Lib.IItemSalesTaxRet ItemRet = qBItem.UpdateItemSalesTax(ref xmlErrs, _Company);
+                                                        sfItem.ListID = ORItem.ItemSalesTaxRet.ListID.GetValue();
+                                                        sfItem.Editsequence = ORItem.ItemSalesTaxRet.EditSequence.GetValue();
+                                                        QBFC13Lib.IItemSalesTaxRet ItemRet = sfItem.UpdateItemSalesTax(ref xmlErrs, _Company);
                                                         if (ItemRet != null)
                                                         {
                                                             // update sync id
@@ -690,7 +690,7 @@ namespace QuickBooksSync
                                                     else
                                                     {
                                                         dgvItems.Rows[i].DefaultCellStyle.BackColor = System.Drawing.Color.Red;
-                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + qBItem.Name + ". Because of same name of different type already exists.";
+                                                        dgvItems.Rows[i].Cells["colItemName"].ToolTipText = "Can not import Item " + sfItem.Name + ". Because of same name of different type already exists.";
                                                     }
                                                 }
                                             }
@@ -852,9 +852,7 @@ namespace QuickBooksSync
                                                 // A sublevel above zero marks a job or sub-customer.
                                                 // Zero, or any negative value, takes the
                                                 // single-upload path below.
-                                                int sublevel = 0;
-                                                if (customer.Sublevel > 0) sublevel = customer.Sublevel;
-                                                if (sublevel > 0)
+                                                if (customer.Sublevel > 0)
                                                 {
                                                     try
                                                     {

@@ -205,9 +205,9 @@ namespace QuickBooksSync
         {
             // Reacts only when the user toggles the box. Checked changes made in code, such as
             // when settings are loaded, leave the class list alone.
-            if (chkEnableClasses.Focused == true)
+            if (chkEnableClasses.Focused)
             {
-                if (chkEnableClasses.Checked == true)
+                if (chkEnableClasses.Checked)
                 {
                     ddlAssignClass.Enabled = true;
                 }

@@ -41,48 +41,48 @@ namespace QuickBooksSync
                     objQBCompany.IsUpdateCustomer = chkCustomer.Checked;
                     objQBCompany.IsUpdateItem = chkItem.Checked;
 
-                    DropdownItem dddlItem = new DropdownItem();
+                    DropdownItem dropdownItem = new DropdownItem();
 
                     if (ddlIncomeAccount.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlIncomeAccount.SelectedItem;
-                        objQBCompany.IncomeAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlIncomeAccount.SelectedItem;
+                        objQBCompany.IncomeAccount = dropdownItem.Value.ToString();
                     }
 
                     if (ddlAssetAccount.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlAssetAccount.SelectedItem;
-                        objQBCompany.AssetAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlAssetAccount.SelectedItem;
+                        objQBCompany.AssetAccount = dropdownItem.Value.ToString();
                     }
 
                     if (ddlCOGSAccount.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlCOGSAccount.SelectedItem;
-                        objQBCompany.COGSAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlCOGSAccount.SelectedItem;
+                        objQBCompany.COGSAccount = dropdownItem.Value.ToString();
                     }
 
                     if (ddlNonInventoryExpAcc.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlNonInventoryExpAcc.SelectedItem;
-                        objQBCompany.NonInventoryExpAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlNonInventoryExpAcc.SelectedItem;
+                        objQBCompany.NonInventoryExpAccount = dropdownItem.Value.ToString();
                     }
 
                     if (ddlNonInventoryIncomeAcc.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlNonInventoryIncomeAcc.SelectedItem;
-                        objQBCompany.NonInventoryIncomeAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlNonInventoryIncomeAcc.SelectedItem;
+                        objQBCompany.NonInventoryIncomeAccount = dropdownItem.Value.ToString();
                     }
 
                     if (ddlServiceExpAcc.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlServiceExpAcc.SelectedItem;
-                        objQBCompany.ServiceExpenseAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlServiceExpAcc.SelectedItem;
+                        objQBCompany.ServiceExpenseAccount = dropdownItem.Value.ToString();
                     }
 
                     if (ddlServiceIncomeAcc.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlServiceIncomeAcc.SelectedItem;
-                        objQBCompany.ServiceIncomeAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlServiceIncomeAcc.SelectedItem;
+                        objQBCompany.ServiceIncomeAccount = dropdownItem.Value.ToString();
                     }
 
                     // Each account dropdown overwrites its field only when something is selected,
@@ -90,32 +90,32 @@ namespace QuickBooksSync
                     // GetCompany rather than clearing it.
                     if (ddlDiscountAccount.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlDiscountAccount.SelectedItem;
-                        objQBCompany.DiscountAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlDiscountAccount.SelectedItem;
+                        objQBCompany.DiscountAccount = dropdownItem.Value.ToString();
                     }
 
                     if (ddlAccountReceiveable.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlAccountReceiveable.SelectedItem;
-                        objQBCompany.ARAccount = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlAccountReceiveable.SelectedItem;
+                        objQBCompany.ARAccount = dropdownItem.Value.ToString();
                     }
 
                     if (ddlTaxable.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlTaxable.SelectedItem;
-                        objQBCompany.Taxable = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlTaxable.SelectedItem;
+                        objQBCompany.Taxable = dropdownItem.Value.ToString();
                     }
 
                     if (ddlNonTaxable.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlNonTaxable.SelectedItem;
-                        objQBCompany.NonTaxable = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlNonTaxable.SelectedItem;
+                        objQBCompany.NonTaxable = dropdownItem.Value.ToString();
                     }
 
                     if (ddlAccountDefaultLine.SelectedItem != null)
                     {
-                        dddlItem = (DropdownItem)ddlAccountDefaultLine.SelectedItem;
-                        objQBCompany.AccountDefaultLine = dddlItem.Value.ToString();
+                        dropdownItem = (DropdownItem)ddlAccountDefaultLine.SelectedItem;
+                        objQBCompany.AccountDefaultLine = dropdownItem.Value.ToString();
                     }
 
                     // The class import type is stored as the dropdown's position, so reordering
@@ -170,7 +170,7 @@ namespace QuickBooksSync
             }
         }
 
-        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
+        private void tabQBCompany_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Tabs 0 to 2 hold settings and show only Save. The remaining tabs hold data grids and
             // show Load Data and Import, whose caption tells whether rows are pulled into the
@@ -230,7 +230,7 @@ namespace QuickBooksSync
                     {
                         try
                         {
-                            QBCustomer customer = (QBCustomer)listCustomers[i];
+                            QBCustomer customer = listCustomers[i];
                             // Customers without a full name are skipped, so rowindex counts only
                             // added rows and stays aligned with the grid row just created.
                             if (!String.IsNullOrWhiteSpace(customer.FullyQualifiedName))
@@ -330,11 +330,11 @@ namespace QuickBooksSync
                     int rowIndex = 0;
                     // The hashtable's key order is not meaningful, which is why the grid is sorted
                     // afterwards.
-                    foreach (string lstCustomer in hashQBCustomers.Keys)
+                    foreach (string listID in hashQBCustomers.Keys)
                     {
                         try
                         {
-                            QBCustomer customer = (QBCustomer)hashQBCustomers[lstCustomer];
+                            QBCustomer customer = (QBCustomer)hashQBCustomers[listID];
                             dgvQBCustomer.Rows.Add();
                             dgvQBCustomer.Rows[rowIndex].Cells["colQBCusListID"].Value = customer.ListID;
                             dgvQBCustomer.Rows[rowIndex].Cells["colQBCusName"].Value = customer.FullName;
@@ -390,7 +390,7 @@ namespace QuickBooksSync
                     {
                         try
                         {
-                            QBItem item = (QBItem)listItems[i];
+                            QBItem item = listItems[i];
 
                             if (!String.IsNullOrWhiteSpace(item.Name))
                             {
@@ -444,11 +444,11 @@ namespace QuickBooksSync
                 {
                     int rowIndex = 0;
 
-                    foreach (string lstItem in hashQBItems.Keys)
+                    foreach (string listID in hashQBItems.Keys)
                     {
                         try
                         {
-                            QBItem item = (QBItem)hashQBItems[lstItem];
+                            QBItem item = (QBItem)hashQBItems[listID];
                             dgvQBItems.Rows.Add();
                             dgvQBItems.Rows[rowIndex].Cells["colQBItemListID"].Value = item.Id;
                             dgvQBItems.Rows[rowIndex].Cells["colQBItemName"].Value = item.Name;

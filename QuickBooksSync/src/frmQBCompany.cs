@@ -170,7 +170,7 @@ namespace QuickBooksSync
         bool dragStarted = false;
         int startX = 0;
         int startY = 0;
-        Hashtable hashItem = new Hashtable();
+        Hashtable hashAccount = new Hashtable();
         List<QBItem> _LstQBItem = new List<QBItem>();
         Hashtable hashTaxCode = new Hashtable();
         bool isRetry = false;
@@ -326,31 +326,31 @@ namespace QuickBooksSync
                                 // Each saved ID is selected only if the current file still has it,
                                 // so accounts deleted in QuickBooks simply leave the dropdown
                                 // unselected.
-                                if (hashItem[_Company.IncomeAccount] != null)
-                                    ddlIncomeAccount.SelectedItem = (DropdownItem)hashItem[_Company.IncomeAccount];
-                                if (hashItem[_Company.COGSAccount] != null)
-                                    ddlCOGSAccount.SelectedItem = (DropdownItem)hashItem[_Company.COGSAccount];
-                                if (hashItem[_Company.AssetAccount] != null)
-                                    ddlAssetAccount.SelectedItem = (DropdownItem)hashItem[_Company.AssetAccount];
-                                if (hashItem[_Company.NonInventoryExpAccount] != null)
-                                    ddlNonInventoryExpAcc.SelectedItem = (DropdownItem)hashItem[_Company.NonInventoryExpAccount];
-                                if (hashItem[_Company.NonInventoryIncomeAccount] != null)
-                                    ddlNonInventoryIncomeAcc.SelectedItem = (DropdownItem)hashItem[_Company.NonInventoryIncomeAccount];
-                                if (hashItem[_Company.ServiceExpenseAccount] != null)
-                                    ddlServiceExpAcc.SelectedItem = (DropdownItem)hashItem[_Company.ServiceExpenseAccount];
-                                if (hashItem[_Company.ServiceIncomeAccount] != null)
-                                    ddlServiceIncomeAcc.SelectedItem = (DropdownItem)hashItem[_Company.ServiceIncomeAccount];
-                                if (hashItem[_Company.DiscountAccount] != null)
-                                    ddlDiscountAccount.SelectedItem = (DropdownItem)hashItem[_Company.DiscountAccount];
-                                if (hashItem[_Company.ARAccount] != null)
-                                    ddlAccountReceiveable.SelectedItem = (DropdownItem)hashItem[_Company.ARAccount];
-                                if (hashItem[_Company.AccountDefaultLine] != null)
-                                    ddlAccountDefaultLine.SelectedItem = (DropdownItem)hashItem[_Company.AccountDefaultLine];
+                                if (hashAccount[_Company.IncomeAccount] != null)
+                                    ddlIncomeAccount.SelectedItem = hashAccount[_Company.IncomeAccount];
+                                if (hashAccount[_Company.COGSAccount] != null)
+                                    ddlCOGSAccount.SelectedItem = hashAccount[_Company.COGSAccount];
+                                if (hashAccount[_Company.AssetAccount] != null)
+                                    ddlAssetAccount.SelectedItem = hashAccount[_Company.AssetAccount];
+                                if (hashAccount[_Company.NonInventoryExpAccount] != null)
+                                    ddlNonInventoryExpAcc.SelectedItem = hashAccount[_Company.NonInventoryExpAccount];
+                                if (hashAccount[_Company.NonInventoryIncomeAccount] != null)
+                                    ddlNonInventoryIncomeAcc.SelectedItem = hashAccount[_Company.NonInventoryIncomeAccount];
+                                if (hashAccount[_Company.ServiceExpenseAccount] != null)
+                                    ddlServiceExpAcc.SelectedItem = hashAccount[_Company.ServiceExpenseAccount];
+                                if (hashAccount[_Company.ServiceIncomeAccount] != null)
+                                    ddlServiceIncomeAcc.SelectedItem = hashAccount[_Company.ServiceIncomeAccount];
+                                if (hashAccount[_Company.DiscountAccount] != null)
+                                    ddlDiscountAccount.SelectedItem = hashAccount[_Company.DiscountAccount];
+                                if (hashAccount[_Company.ARAccount] != null)
+                                    ddlAccountReceiveable.SelectedItem = hashAccount[_Company.ARAccount];
+                                if (hashAccount[_Company.AccountDefaultLine] != null)
+                                    ddlAccountDefaultLine.SelectedItem = hashAccount[_Company.AccountDefaultLine];
 
                                 if (hashTaxCode[_Company.NonTaxable] != null)
-                                    ddlNonTaxable.SelectedItem = (DropdownItem)hashTaxCode[_Company.NonTaxable];
+                                    ddlNonTaxable.SelectedItem = hashTaxCode[_Company.NonTaxable];
                                 if (hashTaxCode[_Company.Taxable] != null)
-                                    ddlTaxable.SelectedItem = (DropdownItem)hashTaxCode[_Company.Taxable];
+                                    ddlTaxable.SelectedItem = hashTaxCode[_Company.Taxable];
 
 
                                 chkCustomer.Checked = _Company.IsUpdateCustomer;
@@ -431,10 +431,10 @@ namespace QuickBooksSync
                             drDefaultLine.Text = iAccountRetList.GetAt(i).FullName.GetValue() + " (" + QBAccount.GetAccountType(iAccountRetList.GetAt(i).AccountType.GetValue().ToString()) + ") ";
                             drDefaultLine.Value = iAccountRetList.GetAt(i).ListID.GetValue();
 
-                            // hashItem maps ListID to its DropdownItem so that Load can select
+                            // hashAccount maps ListID to its DropdownItem so that Load can select
                             // saved account IDs by reference. Entries are overwritten, never
                             // cleared, so stale IDs from an earlier connection can still resolve.
-                            hashItem[drDefaultLine.Value] = drDefaultLine;
+                            hashAccount[drDefaultLine.Value] = drDefaultLine;
                             ddlAccountDefaultLine.Items.Add(drDefaultLine);
                             ddlAccountDefaultLine.ValueMember = "Value";
                             ddlAccountDefaultLine.DisplayMember = "Text";
@@ -447,7 +447,7 @@ namespace QuickBooksSync
                             drAccountReceiveable.Text = iAccountRetList.GetAt(i).FullName.GetValue() + " (" + QBAccount.GetAccountType(iAccountRetList.GetAt(i).AccountType.GetValue().ToString()) + ") ";
                             drAccountReceiveable.Value = iAccountRetList.GetAt(i).ListID.GetValue();
 
-                            hashItem[drAccountReceiveable.Value] = drAccountReceiveable;
+                            hashAccount[drAccountReceiveable.Value] = drAccountReceiveable;
 
                             ddlAccountReceiveable.Items.Add(drAccountReceiveable);
 
@@ -455,20 +455,20 @@ namespace QuickBooksSync
                         }
                         else
                         {
-                            DropdownItem drAssetAccount = new DropdownItem();
-                            drAssetAccount.Text = iAccountRetList.GetAt(i).FullName.GetValue() + " (" + QBAccount.GetAccountType(iAccountRetList.GetAt(i).AccountType.GetValue().ToString()) + ") ";
-                            drAssetAccount.Value = iAccountRetList.GetAt(i).ListID.GetValue();
+                            DropdownItem drAccount = new DropdownItem();
+                            drAccount.Text = iAccountRetList.GetAt(i).FullName.GetValue() + " (" + QBAccount.GetAccountType(iAccountRetList.GetAt(i).AccountType.GetValue().ToString()) + ") ";
+                            drAccount.Value = iAccountRetList.GetAt(i).ListID.GetValue();
 
-                            hashItem[drAssetAccount.Value] = drAssetAccount;
+                            hashAccount[drAccount.Value] = drAccount;
 
-                            ddlAssetAccount.Items.Add(drAssetAccount);
-                            ddlCOGSAccount.Items.Add(drAssetAccount);
-                            ddlIncomeAccount.Items.Add(drAssetAccount);
-                            ddlNonInventoryExpAcc.Items.Add(drAssetAccount);
-                            ddlNonInventoryIncomeAcc.Items.Add(drAssetAccount);
-                            ddlServiceExpAcc.Items.Add(drAssetAccount);
-                            ddlServiceIncomeAcc.Items.Add(drAssetAccount);
-                            ddlDiscountAccount.Items.Add(drAssetAccount);
+                            ddlAssetAccount.Items.Add(drAccount);
+                            ddlCOGSAccount.Items.Add(drAccount);
+                            ddlIncomeAccount.Items.Add(drAccount);
+                            ddlNonInventoryExpAcc.Items.Add(drAccount);
+                            ddlNonInventoryIncomeAcc.Items.Add(drAccount);
+                            ddlServiceExpAcc.Items.Add(drAccount);
+                            ddlServiceIncomeAcc.Items.Add(drAccount);
+                            ddlDiscountAccount.Items.Add(drAccount);
 
                             btnSave.Visible = true;
                             btnImport.Visible = false;
@@ -534,7 +534,7 @@ namespace QuickBooksSync
 
                         // A tax code goes to exactly one list, by its taxable flag, while
                         // hashTaxCode keeps every code so either saved selection can be restored.
-                        if (iSalesTaxCodeRetList.GetAt(i).IsTaxable.GetValue() == true)
+                        if (iSalesTaxCodeRetList.GetAt(i).IsTaxable.GetValue())
                         {
                             ddlTaxable.Items.Add(drSalesTax);
                         }
@@ -555,7 +555,7 @@ namespace QuickBooksSync
         {
             try
             {
-                bool flag = false;
+                bool isQuickBooksRunning = false;
                 foreach (Process clsProcess in Process.GetProcesses())
                 {
                     // QuickBooks counts as running only when a process name contains "qbw32",
@@ -563,16 +563,15 @@ namespace QuickBooksSync
                     // once and never touches the session manager.
                     if (clsProcess.ProcessName.ToLower().Contains("qbw32"))
                     {
-                        flag = true;
+                        isQuickBooksRunning = true;
                         break;
                     }
                 }
 
-                if (flag)
+                if (isQuickBooksRunning)
                 {
-                    bool result = false;
-                    QbXml.Api.Init("", Constants.cRealmName, Constants.minorVersion);
-                    QBCommon.CreateInstance(Constants.minorVersion);
+                    QbXml.Api.Init("", Constants.cRealmName, Constants.maxQBXmlVersion);
+                    QBCommon.CreateInstance(Constants.maxQBXmlVersion);
                     QBCommon.InitManager(Constants.cRealmName);
 
                     Constants.cQBCountry = "";
@@ -580,12 +579,9 @@ namespace QuickBooksSync
                     // This only checks that a session manager object exists; no connection is
                     // opened here, so GetCurrentCompanyFileName can still throw, which the outer
                     // catch turns into an empty result.
-                    result = QBCommon.QBSessionManager != null;
-                    if (result)
+                    if (QBCommon.QBSessionManager != null)
                     {
-                        string filepath = "";
-                        filepath = QBCommon.QBSessionManager.GetCurrentCompanyFileName();
-                        return filepath;
+                        return QBCommon.QBSessionManager.GetCurrentCompanyFileName();
                     }
 
                     // The progress dialog runs on its own thread, so it is dismissed before the
@@ -596,9 +592,9 @@ namespace QuickBooksSync
                     }
                     catch
                     { }
-                    DialogResult Select = MessageBox.Show("Cannot connect to \"" + _Company.Path + "\", can you check and make sure no modal window is currently opened in QuickBooks.", Constants.cRealmName, MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand);
+                    DialogResult dialogResult = MessageBox.Show("Cannot connect to \"" + _Company.Path + "\", can you check and make sure no modal window is currently opened in QuickBooks.", Constants.cRealmName, MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand);
 
-                    if (Select == DialogResult.Retry)
+                    if (dialogResult == DialogResult.Retry)
                     {
                         // On Retry the check runs again, and its answer goes back to the one
                         // connect that called it.
@@ -687,7 +683,7 @@ namespace QuickBooksSync
                     txtCompanyFilePath.Text = path;
 
                     // The lists are filled in this order before Load restores saved selections,
-                    // because those selections are looked up in hashItem and hashTaxCode, which
+                    // because those selections are looked up in hashAccount and hashTaxCode, which
                     // only these calls populate.
                     PopulateAccounts();
                     PopulateSalesTaxCode();
@@ -820,8 +816,8 @@ namespace QuickBooksSync
                         {
                         }
 
-                        QbXml.Api.Init("", Constants.cRealmName, Constants.minorVersion);
-                        QBCommon.CreateInstance(Constants.minorVersion);
+                        QbXml.Api.Init("", Constants.cRealmName, Constants.maxQBXmlVersion);
+                        QBCommon.CreateInstance(Constants.maxQBXmlVersion);
                         QBCommon.QBSessionManager = new QBFC13Lib.QBSessionManagerClass();
 
                         Constants.cQBCountry = "";
