@@ -123,8 +123,6 @@ namespace QuickBooksSync
                 }
                 else
                 {
-                    string sCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
-
                     Log.Add(requestMsgSet.ToXMLString());
                     Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 }
@@ -162,8 +160,6 @@ namespace QuickBooksSync
                 }
                 else
                 {
-                    string sCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
-
                     Log.Add(requestMsgSet.ToXMLString());
                     Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
 
@@ -376,8 +372,8 @@ namespace QuickBooksSync
                         if (retObj.ShipAddress != null && retObj.ShipAddress.PostalCode != null &&
                             (retObj.ShipAddress.PostalCode.GetValue() == "00000" || retObj.ShipAddress.PostalCode.GetValue() == "A0A0A0"))
                         {
-                            ICustomerRet retErr = UpdateAddress(retObj, true);
-                            if (retErr != null) return retErr;
+                            ICustomerRet modRet = UpdateAddress(retObj, true);
+                            if (modRet != null) return modRet;
                             return retObj;
                         }
                         // Reached only when the ship postal code did not match; the bill address
@@ -385,8 +381,8 @@ namespace QuickBooksSync
                         if (retObj.BillAddress != null && retObj.BillAddress.PostalCode != null &&
                             (retObj.BillAddress.PostalCode.GetValue() == "00000" || retObj.BillAddress.PostalCode.GetValue() == "A0A0A0"))
                         {
-                            ICustomerRet retErr = UpdateAddress(retObj, false);
-                            if (retErr != null) return retErr;
+                            ICustomerRet modRet = UpdateAddress(retObj, false);
+                            if (modRet != null) return modRet;
                             return retObj;
                         }
                     }
@@ -470,18 +466,18 @@ namespace QuickBooksSync
                 IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
-                ICustomerMod requestAdd = requestMsgSet.AppendCustomerModRq();
+                ICustomerMod requestMod = requestMsgSet.AppendCustomerModRq();
 
-                requestAdd.ListID.SetValue(ret.ListID.GetValue());
-                requestAdd.EditSequence.SetValue(ret.EditSequence.GetValue());
+                requestMod.ListID.SetValue(ret.ListID.GetValue());
+                requestMod.EditSequence.SetValue(ret.EditSequence.GetValue());
 
                 if (updateShipAddress)
                 {
-                    requestAdd.ShipAddress.State.SetValue(string.Empty);
+                    requestMod.ShipAddress.State.SetValue(string.Empty);
                 }
                 else
                 {
-                    requestAdd.BillAddress.State.SetValue(string.Empty);
+                    requestMod.BillAddress.State.SetValue(string.Empty);
                 }
 
                 IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
@@ -589,41 +585,41 @@ namespace QuickBooksSync
                 IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
-                ICustomerMod requestAdd = requestMsgSet.AppendCustomerModRq();
-                requestAdd.ListID.SetValue(ListID);
-                requestAdd.EditSequence.SetValue(EditSequence);
+                ICustomerMod requestMod = requestMsgSet.AppendCustomerModRq();
+                requestMod.ListID.SetValue(ListID);
+                requestMod.EditSequence.SetValue(EditSequence);
 
                 if (parentListID != "")
                 {
                     Log.Add("Set sub parent id " + parentListID);
-                    requestAdd.ParentRef.ListID.SetValue(parentListID);
+                    requestMod.ParentRef.ListID.SetValue(parentListID);
                 }
                 else if (ParentListID != "")
                 {
                     Log.Add("Set parent list id " + ParentListID);
-                    requestAdd.ParentRef.ListID.SetValue(ParentListID);
+                    requestMod.ParentRef.ListID.SetValue(ParentListID);
                 }
                 else
                 {
                     Log.Add("Clear parent");
-                    requestAdd.ParentRef.FullName.IsSet();
-                    requestAdd.ParentRef.FullName.SetValue("");
+                    requestMod.ParentRef.FullName.IsSet();
+                    requestMod.ParentRef.FullName.SetValue("");
                 }
 
-                requestAdd.Name.SetValue(Name);
-                requestAdd.FirstName.SetValue(GivenName);
-                requestAdd.LastName.SetValue(FamilyName);
+                requestMod.Name.SetValue(Name);
+                requestMod.FirstName.SetValue(GivenName);
+                requestMod.LastName.SetValue(FamilyName);
                 if (!String.IsNullOrEmpty(Currency) && Constants.IsMultiCurrency)
                 {
                     if (Constants.HashQBCurrencies != null && Constants.HashQBCurrencies[Currency.ToLower().Replace(" ", "")] != null)
                     {
-                        requestAdd.CurrencyRef.FullName.SetValue(Constants.HashQBCurrencies[Currency.ToLower().Replace(" ", "")].ToString());
+                        requestMod.CurrencyRef.FullName.SetValue(Constants.HashQBCurrencies[Currency.ToLower().Replace(" ", "")].ToString());
                     }
                 }
-                requestAdd.AltPhone.SetValue(AltPhone);
-                requestAdd.Phone.SetValue(Phone);
-                requestAdd.Email.SetValue(Email);
-                requestAdd.CompanyName.SetValue(CompanyName);
+                requestMod.AltPhone.SetValue(AltPhone);
+                requestMod.Phone.SetValue(Phone);
+                requestMod.Email.SetValue(Email);
+                requestMod.CompanyName.SetValue(CompanyName);
                 if (!string.IsNullOrEmpty(SalesTaxName) && SalesTaxName.ToLower() != "false")
                 {
                     if (Constants.cQBCountry == "US")
@@ -637,7 +633,7 @@ namespace QuickBooksSync
                             Log.Add(msgResult);
                             return null;
                         }
-                        else requestAdd.ItemSalesTaxRef.FullName.SetValue(SalesTaxName);
+                        else requestMod.ItemSalesTaxRef.FullName.SetValue(SalesTaxName);
                     }
                     else
                     {
@@ -647,7 +643,7 @@ namespace QuickBooksSync
                             Log.Add(msgResult);
                             return null;
                         }
-                        requestAdd.SalesTaxCodeRef.FullName.SetValue(SalesTaxName);
+                        requestMod.SalesTaxCodeRef.FullName.SetValue(SalesTaxName);
                     }
                 }
 
@@ -660,20 +656,20 @@ namespace QuickBooksSync
                     {
                         if (s != "")
                         {
-                            if (k == 1) requestAdd.BillAddress.Addr1.SetValue(s);
-                            else if (k == 2) requestAdd.BillAddress.Addr2.SetValue(s);
-                            else if (k == 3) requestAdd.BillAddress.Addr3.SetValue(s);
-                            else if (k == 4) requestAdd.BillAddress.Addr4.SetValue(s);
+                            if (k == 1) requestMod.BillAddress.Addr1.SetValue(s);
+                            else if (k == 2) requestMod.BillAddress.Addr2.SetValue(s);
+                            else if (k == 3) requestMod.BillAddress.Addr3.SetValue(s);
+                            else if (k == 4) requestMod.BillAddress.Addr4.SetValue(s);
                             k++;
                         }
                     }
                 }
 
-                if (!string.IsNullOrEmpty(BillAddress.City)) requestAdd.BillAddress.City.SetValue(BillAddress.City);
-                if (!string.IsNullOrEmpty(BillAddress.State)) requestAdd.BillAddress.State.SetValue(BillAddress.State);
+                if (!string.IsNullOrEmpty(BillAddress.City)) requestMod.BillAddress.City.SetValue(BillAddress.City);
+                if (!string.IsNullOrEmpty(BillAddress.State)) requestMod.BillAddress.State.SetValue(BillAddress.State);
                 // PostalCode.Trim() throws if the address's PostalCode is null; that exception is
                 // caught below and becomes msgResult.
-                if (!string.IsNullOrEmpty(BillAddress.PostalCode.Trim())) requestAdd.BillAddress.PostalCode.SetValue(BillAddress.PostalCode.Trim());
+                if (!string.IsNullOrEmpty(BillAddress.PostalCode.Trim())) requestMod.BillAddress.PostalCode.SetValue(BillAddress.PostalCode.Trim());
 
                 Addr = (ShipAddress.Addr1 + "|" + ShipAddress.Addr2 + "|" + ShipAddress.Addr3 + "|" + ShipAddress.Addr4);
                 ss = Addr.Split('|');
@@ -685,18 +681,18 @@ namespace QuickBooksSync
                     {
                         if (s != "")
                         {
-                            if (k == 1) requestAdd.ShipAddress.Addr1.SetValue(s);
-                            else if (k == 2) requestAdd.ShipAddress.Addr2.SetValue(s);
-                            else if (k == 3) requestAdd.ShipAddress.Addr3.SetValue(s);
-                            else if (k == 4) requestAdd.ShipAddress.Addr4.SetValue(s);
+                            if (k == 1) requestMod.ShipAddress.Addr1.SetValue(s);
+                            else if (k == 2) requestMod.ShipAddress.Addr2.SetValue(s);
+                            else if (k == 3) requestMod.ShipAddress.Addr3.SetValue(s);
+                            else if (k == 4) requestMod.ShipAddress.Addr4.SetValue(s);
                             k++;
                         }
                     }
                 }
 
-                if (!string.IsNullOrEmpty(ShipAddress.City)) requestAdd.ShipAddress.City.SetValue(ShipAddress.City);
-                if (!string.IsNullOrEmpty(ShipAddress.State)) requestAdd.ShipAddress.State.SetValue(ShipAddress.State);
-                if (!string.IsNullOrEmpty(ShipAddress.PostalCode.Trim())) requestAdd.ShipAddress.PostalCode.SetValue(ShipAddress.PostalCode.Trim());
+                if (!string.IsNullOrEmpty(ShipAddress.City)) requestMod.ShipAddress.City.SetValue(ShipAddress.City);
+                if (!string.IsNullOrEmpty(ShipAddress.State)) requestMod.ShipAddress.State.SetValue(ShipAddress.State);
+                if (!string.IsNullOrEmpty(ShipAddress.PostalCode.Trim())) requestMod.ShipAddress.PostalCode.SetValue(ShipAddress.PostalCode.Trim());
 
                 Log.Add("Customer to update:");
                 Log.Add(requestMsgSet.ToXMLString());
@@ -710,7 +706,6 @@ namespace QuickBooksSync
                     }
                 else
                 {
-                  string sCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                   Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                   msgResult = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
                 }
@@ -974,8 +969,7 @@ namespace QuickBooksSync
             {
                 Log.Add("Begin QB all customers loading");
 
-                Hashtable hashQBIDSynced = new Hashtable();
-                hashQBIDSynced = QBCustomerSynced.GetQBCustomersSynced();
+                Hashtable hashQBIDSynced = QBCustomerSynced.GetQBCustomersSynced();
                 Hashtable hash = new Hashtable();
 
                 System.Threading.CancellationTokenSource cts = new System.Threading.CancellationTokenSource();
@@ -1031,19 +1025,18 @@ namespace QuickBooksSync
             try
             {
                 //load all synced customers notes first
-                Hashtable hashQBNotesSynced = new Hashtable();
-                hashQBNotesSynced = CustomerNoteSynced.GetQBCustomerNotesSynced();
+                Hashtable hashQBNotesSynced = CustomerNoteSynced.GetQBCustomerNotesSynced();
 
                 List<CustomerNote> notes = new List<CustomerNote>();
 
                 IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
-                bool iteratorRemainingCount = true;
+                bool morePages = true;
                 bool bFirst = true;
                 string iteratorID = "";
 
-                while (iteratorRemainingCount)
+                while (morePages)
                 {
                     // The same request set is reused, so it has to be cleared before each page;
                     // otherwise requests would pile up.
@@ -1119,7 +1112,7 @@ namespace QuickBooksSync
                     }
                     else
                     {
-                        iteratorRemainingCount = false;
+                        morePages = false;
                     }
                 }
                 return notes;

@@ -33,15 +33,15 @@ namespace QuickBooksSync
             try
             {
                 string path = AppDomain.CurrentDomain.BaseDirectory + "QBCompany\\" + "CustomerSynced.xml";
-                string xmlCompanies = File.ReadAllText(path);
+                string xmlCustomers = File.ReadAllText(path);
                 XmlDocument objDocument = new XmlDocument();
                 objDocument.XmlResolver = null;
-                objDocument.LoadXml(xmlCompanies);
+                objDocument.LoadXml(xmlCustomers);
 
                 XmlNodeList oNodeList = objDocument.GetElementsByTagName("Customer");
                 if (oNodeList != null && oNodeList.Count > 0)
                 {
-                    Hashtable comps = new Hashtable();
+                    Hashtable customers = new Hashtable();
 
                     for (int i = 0; i < oNodeList.Count; i++)
                     {
@@ -58,7 +58,7 @@ namespace QuickBooksSync
 
                                 // A repeated QBID overwrites the earlier entry, so the last one in
                                 // the file wins.
-                                comps[cus.QBID] = cus;
+                                customers[cus.QBID] = cus;
                             }
                         }
                         catch
@@ -66,7 +66,7 @@ namespace QuickBooksSync
                         }
                     }
 
-                    return comps;
+                    return customers;
                 }
                 else
                 {
@@ -111,14 +111,14 @@ namespace QuickBooksSync
                 XmlNode objCustomerNode = objDocument.CreateNode(XmlNodeType.Element, "Customer", null);
                 objRoot.AppendChild(objCustomerNode);
 
-                XmlNode objQuickBooksFile1 = objDocument.CreateNode(XmlNodeType.Element, "QBID", null);
-                objCustomerNode.AppendChild(objQuickBooksFile1);
+                XmlNode objQBID = objDocument.CreateNode(XmlNodeType.Element, "QBID", null);
+                objCustomerNode.AppendChild(objQBID);
 
-                XmlNode objQuickBooksFile2 = objDocument.CreateNode(XmlNodeType.Element, "SyncedDate", null);
-                objCustomerNode.AppendChild(objQuickBooksFile2);
+                XmlNode objSyncedDate = objDocument.CreateNode(XmlNodeType.Element, "SyncedDate", null);
+                objCustomerNode.AppendChild(objSyncedDate);
 
-                objQuickBooksFile1.InnerText = CusSync.QBID;
-                objQuickBooksFile2.InnerText = CusSync.SyncedDate;
+                objQBID.InnerText = CusSync.QBID;
+                objSyncedDate.InnerText = CusSync.SyncedDate;
 
                 objDocument.Save(path);
             }
@@ -182,8 +182,8 @@ namespace QuickBooksSync
                 XmlNode dom = objDocument.SelectSingleNode("Customers");
                 foreach (XmlNode node in dom)
                 {
-                    XmlNode objCompID = node.SelectSingleNode("QBID");
-                    if (objCompID != null && objCompID.InnerText == CusSync.QBID.ToString())
+                    XmlNode objQBID = node.SelectSingleNode("QBID");
+                    if (objQBID != null && objQBID.InnerText == CusSync.QBID.ToString())
                     {
                         isExist = true;
                         XmlNode objDate = node.SelectSingleNode("SyncedDate");
@@ -429,26 +429,26 @@ namespace QuickBooksSync
                             QBCompany comp = new QBCompany();
                             // A company with no ID element reads as 0, which Save later treats as
                             // not yet stored.
-                            comp.ID = oNodeList[i]["ID"] != null ? int.Parse(oNodeList[i]["ID"].InnerText.ToString()) : 0;
+                            comp.ID = oNodeList[i]["ID"] != null ? int.Parse(oNodeList[i]["ID"].InnerText) : 0;
                             if (comp.ID > maxID)
                             {
                                 maxID = comp.ID;
                             }
-                            comp.Path = oNodeList[i]["Path"] != null ? oNodeList[i]["Path"].InnerText.ToString() : "";
-                            comp.URL = oNodeList[i]["URL"] != null ? oNodeList[i]["URL"].InnerText.ToString() : "https://admin.sync-host.example/api/qbd/v1/";
-                            comp.Key = oNodeList[i]["User"] != null ? oNodeList[i]["User"].InnerText.ToString() : "";
-                            comp.Token = oNodeList[i]["Pass"] != null ? oNodeList[i]["Pass"].InnerText.ToString() : "";
-                            comp.IsSelected = oNodeList[i]["IsSelected"] != null ? bool.Parse(oNodeList[i]["IsSelected"].InnerText.ToString()) : false;
-                            comp.IncomeAccount = oNodeList[i]["IncomeAccount"] != null ? oNodeList[i]["IncomeAccount"].InnerText.ToString() : "";
-                            comp.COGSAccount = oNodeList[i]["COGSAccount"] != null ? oNodeList[i]["COGSAccount"].InnerText.ToString() : "";
-                            comp.AssetAccount = oNodeList[i]["AssetAccount"] != null ? oNodeList[i]["AssetAccount"].InnerText.ToString() : "";
+                            comp.Path = oNodeList[i]["Path"] != null ? oNodeList[i]["Path"].InnerText : "";
+                            comp.URL = oNodeList[i]["URL"] != null ? oNodeList[i]["URL"].InnerText : "https://admin.sync-host.example/api/qbd/v1/";
+                            comp.Key = oNodeList[i]["User"] != null ? oNodeList[i]["User"].InnerText : "";
+                            comp.Token = oNodeList[i]["Pass"] != null ? oNodeList[i]["Pass"].InnerText : "";
+                            comp.IsSelected = oNodeList[i]["IsSelected"] != null ? bool.Parse(oNodeList[i]["IsSelected"].InnerText) : false;
+                            comp.IncomeAccount = oNodeList[i]["IncomeAccount"] != null ? oNodeList[i]["IncomeAccount"].InnerText : "";
+                            comp.COGSAccount = oNodeList[i]["COGSAccount"] != null ? oNodeList[i]["COGSAccount"].InnerText : "";
+                            comp.AssetAccount = oNodeList[i]["AssetAccount"] != null ? oNodeList[i]["AssetAccount"].InnerText : "";
                             comp.ServiceExpenseAccount = oNodeList[i]["ServiceExpenseAccount"] != null ? oNodeList[i]["ServiceExpenseAccount"].InnerText : "";
                             comp.ServiceIncomeAccount = oNodeList[i]["ServiceIncomeAccount"] != null ? oNodeList[i]["ServiceIncomeAccount"].InnerText : "";
                             comp.NonInventoryExpAccount = oNodeList[i]["NonInventoryExpAccount"] != null ? oNodeList[i]["NonInventoryExpAccount"].InnerText : "";
                             comp.NonInventoryIncomeAccount = oNodeList[i]["NonInventoryIncomeAccount"] != null ? oNodeList[i]["NonInventoryIncomeAccount"].InnerText : "";
-                            comp.Taxable = oNodeList[i]["Taxable"] != null ? oNodeList[i]["Taxable"].InnerText.ToString() : "";
-                            comp.NonTaxable = oNodeList[i]["NonTaxable"] != null ? oNodeList[i]["NonTaxable"].InnerText.ToString() : "";
-                            comp.DiscountAccount = oNodeList[i]["DiscountAccount"] != null ? oNodeList[i]["DiscountAccount"].InnerText.ToString() : "";
+                            comp.Taxable = oNodeList[i]["Taxable"] != null ? oNodeList[i]["Taxable"].InnerText : "";
+                            comp.NonTaxable = oNodeList[i]["NonTaxable"] != null ? oNodeList[i]["NonTaxable"].InnerText : "";
+                            comp.DiscountAccount = oNodeList[i]["DiscountAccount"] != null ? oNodeList[i]["DiscountAccount"].InnerText : "";
                             try
                             {
                                 comp.ARAccount = oNodeList[i]["AccountReceiveable"] != null ? oNodeList[i]["AccountReceiveable"].InnerText : "";
@@ -584,13 +584,13 @@ namespace QuickBooksSync
                 objServiceIncomeAcc.InnerText = ServiceIncomeAccount;
                 objCompNode.AppendChild(objServiceIncomeAcc);
 
-                XmlNode objNonIvenIncomeAcc = objDocument.CreateNode(XmlNodeType.Element, "NonInventoryIncomeAccount", null);
-                objNonIvenIncomeAcc.InnerText = NonInventoryIncomeAccount;
-                objCompNode.AppendChild(objNonIvenIncomeAcc);
+                XmlNode objNonIncomeAcc = objDocument.CreateNode(XmlNodeType.Element, "NonInventoryIncomeAccount", null);
+                objNonIncomeAcc.InnerText = NonInventoryIncomeAccount;
+                objCompNode.AppendChild(objNonIncomeAcc);
 
-                XmlNode objNonExpIncomeAcc = objDocument.CreateNode(XmlNodeType.Element, "NonInventoryExpAccount", null);
-                objNonExpIncomeAcc.InnerText = NonInventoryExpAccount;
-                objCompNode.AppendChild(objNonExpIncomeAcc);
+                XmlNode objNonExpAcc = objDocument.CreateNode(XmlNodeType.Element, "NonInventoryExpAccount", null);
+                objNonExpAcc.InnerText = NonInventoryExpAccount;
+                objCompNode.AppendChild(objNonExpAcc);
 
                 XmlNode objAccountReceiveableAcc = objDocument.CreateNode(XmlNodeType.Element, "AccountReceiveable", null);
                 objAccountReceiveableAcc.InnerText = ARAccount;

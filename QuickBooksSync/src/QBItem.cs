@@ -81,7 +81,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -124,7 +123,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -180,7 +178,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -240,7 +237,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -294,7 +290,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -345,7 +340,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -396,7 +390,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -431,8 +424,6 @@ namespace QuickBooksSync
                 }
                 if (!String.IsNullOrEmpty(Description)) itemInventoryMod.SalesDesc.SetValue(Description);
                 if (!String.IsNullOrEmpty(PartNumber)) itemInventoryMod.ManufacturerPartNumber.SetValue(PartNumber);
-                // The rate value goes out unchanged, with no rounding, unlike the prices in the
-                // other item types.
                 if (Price > 0) itemInventoryMod.SalesPrice.SetValue(Math.Round(Price, 2)); else msgErr = "Cannot update Price equals 0.";
                 if (Cost > 0) itemInventoryMod.PurchaseCost.SetValue(Math.Round(Cost, 2)); else msgErr = "Cannot update Cost equals 0.";
                 IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
@@ -441,7 +432,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -478,7 +468,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -518,7 +507,6 @@ namespace QuickBooksSync
                 {
                     return ret;
                 }
-                string statusCode = responseMsgSet.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestMsgSet.ToXMLString());
                 Log.Add(responseMsgSet.ResponseList.GetAt(0).StatusMessage);
                 msgErr = responseMsgSet.ResponseList.GetAt(0).StatusMessage;
@@ -543,10 +531,10 @@ namespace QuickBooksSync
                 System.Collections.Generic.List<QBItem> list = new System.Collections.Generic.List<QBItem>();
                 IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
-                Boolean bStatus = true;
+                Boolean morePages = true;
                 Boolean firstTime = true;
                 string iteratorID = "";
-                while (bStatus)
+                while (morePages)
                 {
                     // The same request set is reused for every page, so it has to be cleared first
                     // or the earlier query would be sent again.
@@ -619,7 +607,7 @@ namespace QuickBooksSync
                     }
                     else
                     {
-                        bStatus = false;
+                        morePages = false;
                     }
                 }
                 return list;
@@ -845,18 +833,17 @@ namespace QuickBooksSync
         {
             try
             {
-                Hashtable QBItemSyncedList = new Hashtable();
                 // The synced list is keyed by ListID. If it comes back null, no item is filtered
                 // out and every active item is returned.
-                QBItemSyncedList = QBItemSynced.GetQBItemSynced();
+                Hashtable QBItemSyncedList = QBItemSynced.GetQBItemSynced();
 
                 Hashtable ItemList = new Hashtable();
                 IMsgSetRequest requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestMsgSet.Attributes.OnError = ENRqOnError.roeStop;
-                Boolean bStatus = true;
+                Boolean morePages = true;
                 Boolean firstTime = true;
                 string iteratorID = "";
-                while (bStatus)
+                while (morePages)
                 {
                     requestMsgSet.ClearRequests();
                     IItemQuery itemQuery = requestMsgSet.AppendItemQueryRq();
@@ -1034,7 +1021,7 @@ namespace QuickBooksSync
                     }
                     else
                     {
-                        bStatus = false;
+                        morePages = false;
                     }
                 }
                 return ItemList;
