@@ -16,7 +16,6 @@ namespace QuickBooksSync {
         /// </summary>
         public static IClassRet Add(string name) {
             
-            IClassRet providerResult = null;
             try {
                 IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
@@ -31,7 +30,7 @@ namespace QuickBooksSync {
             } catch (Exception ex) {
                 Log.Add(ex);
             }
-            return providerResult;
+            return null;
         }
 
 
@@ -59,7 +58,7 @@ namespace QuickBooksSync {
                                 // reference needs when it is set later.
                                 h[responseItem.Name.GetValue().ToLower()] = responseItem.FullName.GetValue();
                             }
-                        } catch {; }
+                        } catch { }
                     }
                 }
             } catch (Exception ex) {

@@ -23,11 +23,11 @@ namespace QuickBooksSync
         {
             try
             {
-                var requestXMLDoc = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
-                requestXMLDoc.Attributes.OnError = ENRqOnError.roeContinue;
-                ICreditMemoQuery creditMemoRq = requestXMLDoc.AppendCreditMemoQueryRq();
+                var requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
+                requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
+                ICreditMemoQuery creditMemoRq = requestMsgSet.AppendCreditMemoQueryRq();
                 creditMemoRq.ORTxnQuery.TxnFilter.ORDateRangeFilter.TxnDateRangeFilter.ORTxnDateRangeFilter.TxnDateFilter.FromTxnDate.SetValue(fromDate);
-                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestXMLDoc);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
                 // Only the first response is read; a failed query yields a null Detail, so the
                 // loop is skipped and hashTrans is left unchanged.
                 ICreditMemoRetList CMResultRet = (ICreditMemoRetList)responseMsgSet.ResponseList.GetAt(0).Detail;
@@ -54,23 +54,23 @@ namespace QuickBooksSync
         /// Returns null on any failure with the reason in msg. On success the new TxnID is reported
         /// back to the service before returning.
         /// </summary>
-        public static ICreditMemoRet Add(ref string msg, QBCompany comp, QBPayment obj)
+        public static ICreditMemoRet Add(ref string msg, QBCompany comp, QBPayment payment)
         {
             try
             {
-                var requestXMLDoc = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
-                requestXMLDoc.Attributes.OnError = ENRqOnError.roeContinue;
+                var requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
+                requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
-                ICreditMemoAdd CreditMemoAddRq = requestXMLDoc.AppendCreditMemoAddRq();
+                ICreditMemoAdd CreditMemoAddRq = requestMsgSet.AppendCreditMemoAddRq();
 
                 string nameCustomer = "";
-                var customer = QBCustomer.Exist(ref msg, obj.CustomerName, null, true);
+                var customer = QBCustomer.Exist(ref msg, payment.CustomerName, null, true);
                 // Exist reports a lookup error through msg, so an empty msg with no customer means
                 // the customer is simply absent, while a non-empty msg already holds the reason
                 // and is passed up unchanged.
                 if (customer == null && msg == "")
                 {
-                    msg = "Cannot create payment. Customer \"" + obj.CustomerName + "\" does not exist in QuickBooks";
+                    msg = "Cannot create payment. Customer \"" + payment.CustomerName + "\" does not exist in QuickBooks";
                     return null;
                 }
                 else if (customer == null && msg != "")
@@ -83,15 +83,15 @@ namespace QuickBooksSync
                 }
                 
                 CreditMemoAddRq.CustomerRef.FullName.SetValue(nameCustomer);
-                CreditMemoAddRq.TxnDate.SetValue(obj.Date);
-                if (!string.IsNullOrEmpty(obj.RefNumber)) CreditMemoAddRq.RefNumber.SetValue(obj.RefNumber);
-                if (!string.IsNullOrEmpty(obj.Memo)) CreditMemoAddRq.Memo.SetValue(obj.Memo);
+                CreditMemoAddRq.TxnDate.SetValue(payment.Date);
+                if (!string.IsNullOrEmpty(payment.RefNumber)) CreditMemoAddRq.RefNumber.SetValue(payment.RefNumber);
+                if (!string.IsNullOrEmpty(payment.Memo)) CreditMemoAddRq.Memo.SetValue(payment.Memo);
 
                 var itemAdd = CreditMemoAddRq.ORCreditMemoLineAddList.Append();
                 itemAdd.CreditMemoLineAdd.ItemRef.ListID.SetValue(comp.ItemDefaultLine);
                 // Credit memo lines take a positive amount, so a refund payment stored as negative
                 // is flipped, e.g. -25.00 becomes 25.00.
-                itemAdd.CreditMemoLineAdd.Amount.SetValue(Math.Abs(obj.TotalAmount));
+                itemAdd.CreditMemoLineAdd.Amount.SetValue(Math.Abs(payment.TotalAmount));
                 // Uses the company's configured non-taxable code when set, otherwise falls back to
                 // the sales tax code named "Non".
                 if (comp.NonTaxable != "")
@@ -103,14 +103,14 @@ namespace QuickBooksSync
                     itemAdd.CreditMemoLineAdd.SalesTaxCodeRef.FullName.SetValue("Non");
                 }
 
-                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestXMLDoc);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
                 ICreditMemoRet cmRet = (ICreditMemoRet)responseMsgSet.ResponseList.GetAt(0).Detail;
                 if (cmRet != null)
                 {
                     // Runs only after QuickBooks accepted the memo; any problem here lands in msg
                     // while the created memo is still returned.
-                    ServiceSync.UpdatePaymentQBID(ref msg, cmRet.TxnID.GetValue(), obj.id, obj.RefNumber, comp.URL, comp.Key, comp.Token);
+                    ServiceSync.UpdatePaymentQBID(ref msg, cmRet.TxnID.GetValue(), payment.id, payment.RefNumber, comp.URL, comp.Key, comp.Token);
                     return cmRet;
                 }
                 else
@@ -134,39 +134,39 @@ namespace QuickBooksSync
         /// Refunds the full amount of the given credit memo, copying its account, customer, date,
         /// reference number and memo.
         /// </summary>
-        public static IARRefundCreditCardRet Refund(ref string msg, QBCompany comp, ICreditMemoRet ccRet, string paymentMethod)
+        public static IARRefundCreditCardRet Refund(ref string msg, QBCompany comp, ICreditMemoRet creditMemoRet, string paymentMethod)
         {
             try
             {
-                var requestXMLDoc = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
-                requestXMLDoc.Attributes.OnError = ENRqOnError.roeContinue;
+                var requestMsgSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBHelpers.QBCommunication.QBXmlMajorVersion, QBHelpers.QBCommunication.QBXmlMinorVersion);
+                requestMsgSet.Attributes.OnError = ENRqOnError.roeContinue;
 
-                IARRefundCreditCardAdd ARRefundCreditCardAddRq = requestXMLDoc.AppendARRefundCreditCardAddRq();
+                IARRefundCreditCardAdd ARRefundCreditCardAddRq = requestMsgSet.AppendARRefundCreditCardAddRq();
 
-                ARRefundCreditCardAddRq.ARAccountRef.FullName.SetValue(ccRet.ARAccountRef.FullName.GetValue());
-                ARRefundCreditCardAddRq.CustomerRef.FullName.SetValue(ccRet.CustomerRef.FullName.GetValue());
-                ARRefundCreditCardAddRq.TxnDate.SetValue(ccRet.TxnDate.GetValue());
+                ARRefundCreditCardAddRq.ARAccountRef.FullName.SetValue(creditMemoRet.ARAccountRef.FullName.GetValue());
+                ARRefundCreditCardAddRq.CustomerRef.FullName.SetValue(creditMemoRet.CustomerRef.FullName.GetValue());
+                ARRefundCreditCardAddRq.TxnDate.SetValue(creditMemoRet.TxnDate.GetValue());
                 ARRefundCreditCardAddRq.PaymentMethodRef.FullName.SetValue(paymentMethod);
                   
 
                 // RefNumber and Memo are optional on the returned memo, so both the field object
                 // and its value are checked before copying.
-                if (ccRet.RefNumber != null && !string.IsNullOrEmpty(ccRet.RefNumber.GetValue())) ARRefundCreditCardAddRq.RefNumber.SetValue(ccRet.RefNumber.GetValue());
-                if (ccRet.Memo != null && !string.IsNullOrEmpty(ccRet.Memo.GetValue())) ARRefundCreditCardAddRq.Memo.SetValue(ccRet.Memo.GetValue());
+                if (creditMemoRet.RefNumber != null && !string.IsNullOrEmpty(creditMemoRet.RefNumber.GetValue())) ARRefundCreditCardAddRq.RefNumber.SetValue(creditMemoRet.RefNumber.GetValue());
+                if (creditMemoRet.Memo != null && !string.IsNullOrEmpty(creditMemoRet.Memo.GetValue())) ARRefundCreditCardAddRq.Memo.SetValue(creditMemoRet.Memo.GetValue());
 
                 IRefundAppliedToTxnAdd RefundAppliedToTxnAdd = ARRefundCreditCardAddRq.RefundAppliedToTxnAddList.Append();
 
                 // TotalAmount is made positive the same way as in Add, so the refund amount
                 // matches the memo's line amount.
-                RefundAppliedToTxnAdd.RefundAmount.SetValue(Math.Abs(ccRet.TotalAmount.GetValue()));
-                RefundAppliedToTxnAdd.TxnID.SetValue(ccRet.TxnID.GetValue());
+                RefundAppliedToTxnAdd.RefundAmount.SetValue(Math.Abs(creditMemoRet.TotalAmount.GetValue()));
+                RefundAppliedToTxnAdd.TxnID.SetValue(creditMemoRet.TxnID.GetValue());
 
-                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestXMLDoc);
+                IMsgSetResponse responseMsgSet = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestMsgSet);
 
-                IARRefundCreditCardRet cmRet = (IARRefundCreditCardRet)responseMsgSet.ResponseList.GetAt(0).Detail;
-                if (cmRet != null)
+                IARRefundCreditCardRet refundRet = (IARRefundCreditCardRet)responseMsgSet.ResponseList.GetAt(0).Detail;
+                if (refundRet != null)
                 {
-                    return cmRet;
+                    return refundRet;
                 }
                 else
                 {

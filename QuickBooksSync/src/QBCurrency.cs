@@ -27,7 +27,7 @@ namespace QuickBooksSync {
                         try {
                             h[responseList.GetAt(i).Name.GetValue().ToLower().Replace(" ", "")] = responseList.GetAt(i).Name.GetValue();
                             h[responseList.GetAt(i).CurrencyCode.GetValue().ToLower().Replace(" ", "")] = responseList.GetAt(i).Name.GetValue();
-                        } catch {; }
+                        } catch { }
                     }
                     return h;
                 }
@@ -45,7 +45,7 @@ namespace QuickBooksSync {
             try {
                 IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
-                IPreferencesQuery p = requestSet.AppendPreferencesQueryRq();
+                requestSet.AppendPreferencesQueryRq();
                 
                 IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
                 IPreferencesRet retValue = (IPreferencesRet)msgsetResponse.ResponseList.GetAt(0).Detail;

@@ -113,13 +113,13 @@ namespace QuickBooksSync
 				// means the lookup itself failed, and the add stops there.
 				if (cus == null && msgResult == "")
 				{
-					QBCustomer cuspos = new QBCustomer();
-					cuspos.FullyQualifiedName = CustomerName;
+					QBCustomer newCustomer = new QBCustomer();
+					newCustomer.FullyQualifiedName = CustomerName;
 					if (this.BillAddress != null)
-						cuspos.BillAddress = this.BillAddress;
+						newCustomer.BillAddress = this.BillAddress;
 					if (this.ShipAddress != null)
-						cuspos.ShipAddress = this.ShipAddress;
-					ICustomerRet cusRet = cuspos.Add(ref msgResult);
+						newCustomer.ShipAddress = this.ShipAddress;
+					ICustomerRet cusRet = newCustomer.Add(ref msgResult);
 					if (cusRet != null)
 					{
 						CustomerFullName = cusRet.FullName.GetValue();
@@ -386,7 +386,7 @@ namespace QuickBooksSync
 							// Discount lines create a discount item. Other lines need ItemType to
 							// be noninventory, service or inventory, ignoring case; any other type
 							// ends the add with an error.
-							if (invLine.IsDiscount == true)
+							if (invLine.IsDiscount)
 							{
 								IItemDiscountRet itemDiscRet = qbitem.AddItemDiscount(ref msg, comp);
 								if (itemDiscRet != null)
@@ -404,10 +404,10 @@ namespace QuickBooksSync
                                 // ItemType must not be null, because ToLower is called on it.
                                 if (invLine.ItemType.ToLower() == "noninventory")
                                 {
-                                    IItemNonInventoryRet retIIs = qbitem.AddItemNonInventory(ref msg, comp);
-                                    if (retIIs != null)
+                                    IItemNonInventoryRet itemNonInventoryRet = qbitem.AddItemNonInventory(ref msg, comp);
+                                    if (itemNonInventoryRet != null)
                                     {
-                                        itemFullName = retIIs.FullName.GetValue();
+                                        itemFullName = itemNonInventoryRet.FullName.GetValue();
                                     }
                                     else
                                     {
@@ -417,10 +417,10 @@ namespace QuickBooksSync
                                 }
                                 else if (invLine.ItemType.ToLower() == "service")
                                 {
-                                    IItemServiceRet retIIs = qbitem.AddItemService(ref msg, comp);
-                                    if (retIIs != null)
+                                    IItemServiceRet itemServiceRet = qbitem.AddItemService(ref msg, comp);
+                                    if (itemServiceRet != null)
                                     {
-                                        itemFullName = retIIs.FullName.GetValue();
+                                        itemFullName = itemServiceRet.FullName.GetValue();
                                     }
                                     else
                                     {
@@ -430,10 +430,10 @@ namespace QuickBooksSync
                                 }
                                 else if (invLine.ItemType.ToLower() == "inventory")
                                 {
-                                    IItemInventoryRet retIIs = qbitem.AddItemInventory(ref msg, comp);
-                                    if (retIIs != null)
+                                    IItemInventoryRet itemInventoryRet = qbitem.AddItemInventory(ref msg, comp);
+                                    if (itemInventoryRet != null)
                                     {
-                                        itemFullName = retIIs.FullName.GetValue();
+                                        itemFullName = itemInventoryRet.FullName.GetValue();
                                     }
                                     else
                                     {
@@ -547,7 +547,7 @@ namespace QuickBooksSync
 						// A discount line carries only an Amount. Other lines send Quantity and
 						// Rate and leave the amount to be worked out from them; for example, 2 ×
 						// 37.50 gives 75.00.
-						if (invLine.IsDiscount == true)
+						if (invLine.IsDiscount)
 						{
 							ortransaction.InvoiceLineAdd.Amount.SetValue(invLine.Amount);
 						}
@@ -605,10 +605,10 @@ namespace QuickBooksSync
 						// fallback message.
 						msgResult = resp.StatusMessage;
 					}
-					catch (Exception ero)
+					catch (Exception ex)
 					{
 
-						Logs.Log.Add(ero, "QBFC error");
+						Logs.Log.Add(ex, "QBFC error");
 						msgResult = "Unknown QB error";
 					}
 				}
@@ -683,13 +683,13 @@ namespace QuickBooksSync
 				// customer is created; a lookup error stops the modify.
 				if (cus == null && msgResult == "")
 				{
-					QBCustomer cuspos = new QBCustomer();
-					cuspos.FullyQualifiedName = CustomerName;
+					QBCustomer newCustomer = new QBCustomer();
+					newCustomer.FullyQualifiedName = CustomerName;
 					if (this.BillAddress != null)
-						cuspos.BillAddress = this.BillAddress;
+						newCustomer.BillAddress = this.BillAddress;
 					if (this.ShipAddress != null)
-						cuspos.ShipAddress = this.ShipAddress;
-					ICustomerRet cusRet = cuspos.Add(ref msgResult);
+						newCustomer.ShipAddress = this.ShipAddress;
+					ICustomerRet cusRet = newCustomer.Add(ref msgResult);
 					if (cusRet != null)
 					{
 						CustomerFullName = cusRet.FullName.GetValue();
@@ -927,7 +927,7 @@ namespace QuickBooksSync
 						{
 							QBItem qbitem = new QBItem();
 							qbitem.Name = itemFullName;
-							if (invLine.IsDiscount == true)
+							if (invLine.IsDiscount)
 							{
 								IItemDiscountRet itemDiscRet = qbitem.AddItemDiscount(ref msg, comp);
 								if (itemDiscRet != null)
@@ -944,10 +944,10 @@ namespace QuickBooksSync
 							{
                                 if (invLine.ItemType.ToLower() == "noninventory")
                                 {
-                                    IItemNonInventoryRet retIIs = qbitem.AddItemNonInventory(ref msg, comp);
-                                    if (retIIs != null)
+                                    IItemNonInventoryRet itemNonInventoryRet = qbitem.AddItemNonInventory(ref msg, comp);
+                                    if (itemNonInventoryRet != null)
                                     {
-                                        itemFullName = retIIs.FullName.GetValue();
+                                        itemFullName = itemNonInventoryRet.FullName.GetValue();
                                     }
                                     else
                                     {
@@ -957,10 +957,10 @@ namespace QuickBooksSync
                                 }
                                 else if (invLine.ItemType.ToLower() == "service")
                                 {
-                                    IItemServiceRet retIIs = qbitem.AddItemService(ref msg, comp);
-                                    if (retIIs != null)
+                                    IItemServiceRet itemServiceRet = qbitem.AddItemService(ref msg, comp);
+                                    if (itemServiceRet != null)
                                     {
-                                        itemFullName = retIIs.FullName.GetValue();
+                                        itemFullName = itemServiceRet.FullName.GetValue();
                                     }
                                     else
                                     {
@@ -970,10 +970,10 @@ namespace QuickBooksSync
                                 }
                                 else if (invLine.ItemType.ToLower() == "inventory")
                                 {
-                                    IItemInventoryRet retIIs = qbitem.AddItemInventory(ref msg, comp);
-                                    if (retIIs != null)
+                                    IItemInventoryRet itemInventoryRet = qbitem.AddItemInventory(ref msg, comp);
+                                    if (itemInventoryRet != null)
                                     {
-                                        itemFullName = retIIs.FullName.GetValue();
+                                        itemFullName = itemInventoryRet.FullName.GetValue();
                                     }
                                     else
                                     {
@@ -1079,7 +1079,7 @@ namespace QuickBooksSync
 								}
 							}
 						}
-						if (invLine.IsDiscount == true)
+						if (invLine.IsDiscount)
 						{
 							ortransaction.InvoiceLineMod.Amount.SetValue(invLine.Amount);
 						}

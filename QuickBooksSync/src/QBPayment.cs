@@ -38,7 +38,6 @@ namespace QuickBooksSync
         /// </summary>
         public IReceivePaymentRet Add(ref string msg, QBCompany comp)
         {
-            IReceivePaymentRet ret = null;
             try
             {
                 IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
@@ -65,7 +64,7 @@ namespace QuickBooksSync
                 // 
                 // Account Receivable used for Payment Deposit
                 //
-                string ARAcount = "";
+                string ARAccount = "";
 
                 // Check if FullName is valid
                 if (!string.IsNullOrEmpty(FullName))
@@ -105,9 +104,9 @@ namespace QuickBooksSync
                                                 {
                                                     // The AR account is taken from the first matching
                                                     // invoice only; later invoices do not change it.
-                                                    if (String.IsNullOrEmpty(ARAcount))
-                                                        ARAcount = invoice.ARAccountRef.ListID.GetValue();
-                                                    IAppliedToTxnAdd payment = rp.ORApplyPayment.AppliedToTxnAddList.Append();
+                                                    if (String.IsNullOrEmpty(ARAccount))
+                                                        ARAccount = invoice.ARAccountRef.ListID.GetValue();
+                                                    IAppliedToTxnAdd appliedToTxn = rp.ORApplyPayment.AppliedToTxnAddList.Append();
                                                     // Paying more than the open balance is refused; an
                                                     // amount equal to the balance is allowed and pays
                                                     // the invoice in full.
@@ -116,14 +115,14 @@ namespace QuickBooksSync
                                                         // The amount is rounded to cents before it is sent;
                                                         // for example 10.005 becomes 10.0 under banker's
                                                         // rounding.
-                                                        payment.PaymentAmount.SetValue(Math.Round(cQBInvoice.TotalAmount, 2));
+                                                        appliedToTxn.PaymentAmount.SetValue(Math.Round(cQBInvoice.TotalAmount, 2));
                                                     }
                                                     else
                                                     {
                                                         msg = "Cannot create payment. Payment amount greater than invoice #" + cQBInvoice.InvoiceNo + " balance.";
                                                         return null;
                                                     }
-                                                    payment.TxnID.SetValue(invoice.TxnID.GetValue());
+                                                    appliedToTxn.TxnID.SetValue(invoice.TxnID.GetValue());
                                                 }
                                                 else
                                                 {
@@ -165,7 +164,7 @@ namespace QuickBooksSync
                         // With no invoices, the company's default AR account is used when one is
                         // configured.
                         if (!String.IsNullOrEmpty(comp.ARAccount))
-                            ARAcount = comp.ARAccount;
+                            ARAccount = comp.ARAccount;
                         
                         // If there is not Invoice available then don't try to apply any payment.
                         // Skip APPLY Payment
@@ -204,11 +203,11 @@ namespace QuickBooksSync
                 {
                     // A method missing from the cached table is created on the fly and added to
                     // the table, so later payments that use it refer to it.
-                    IPaymentMethodRet providerResult = QBPaymentMethod.Create(ref msg, PaymentMethod);
-                    if (providerResult != null)
+                    IPaymentMethodRet paymentMethodRet = QBPaymentMethod.Create(ref msg, PaymentMethod);
+                    if (paymentMethodRet != null)
                     {
-                        rp.PaymentMethodRef.FullName.SetValue(providerResult.Name.GetValue());
-                        Constants.HashQBPaymentMethod[this.PaymentMethod.ToLower().Replace(" ", "")] = providerResult.Name.GetValue();
+                        rp.PaymentMethodRef.FullName.SetValue(paymentMethodRet.Name.GetValue());
+                        Constants.HashQBPaymentMethod[this.PaymentMethod.ToLower().Replace(" ", "")] = paymentMethodRet.Name.GetValue();
                     }
                 }
                 else
@@ -218,12 +217,11 @@ namespace QuickBooksSync
                     msg = "Payment Method is empty.";
                 }
                
-                if (!String.IsNullOrEmpty(ARAcount))
-                    rp.ARAccountRef.ListID.SetValue(ARAcount);
+                if (!String.IsNullOrEmpty(ARAccount))
+                    rp.ARAccountRef.ListID.SetValue(ARAccount);
 
                 // Send Receive Payment Request
                 IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
-                IResponse response = msgsetResponse.ResponseList.GetAt(0);
 
                 // Get Response of Receive Payment
                 IReceivePaymentRet retValue = (IReceivePaymentRet)msgsetResponse.ResponseList.GetAt(0).Detail;
@@ -251,7 +249,7 @@ namespace QuickBooksSync
                 msg = ex.Message;
                 Log.Add(ex);
             }
-            return ret;
+            return null;
         }
     }
 }

@@ -58,7 +58,6 @@ namespace QuickBooksSync
         /// </summary>
         public static IPaymentMethodRet Create(ref string msgResult, string name)
         {
-            IPaymentMethodRet providerResult = null;
             try
             {
                 IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
@@ -84,7 +83,7 @@ namespace QuickBooksSync
                 msgResult = ex.Message;
                 Log.Add(ex);
             }
-            return providerResult;
+            return null;
         }
     }
 }

@@ -88,14 +88,12 @@ namespace QuickBooksSync
                 taxCode.IsTaxable.SetValue(true);                
                 
                 IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
-                ISalesTaxCodeRet providerResult = (ISalesTaxCodeRet)msgsetResponse.ResponseList.GetAt(0).Detail;
-                if (providerResult != null)
+                ISalesTaxCodeRet retValue = (ISalesTaxCodeRet)msgsetResponse.ResponseList.GetAt(0).Detail;
+                if (retValue != null)
                 {                    
-                    return providerResult;
+                    return retValue;
                 }                
 
-                // StatusCode is read but never used.
-                string StatusCode = msgsetResponse.ResponseList.GetAt(0).StatusCode.ToString();
                 Log.Add(requestSet.ToXMLString());
                 Log.Add(msgsetResponse.ResponseList.GetAt(0).StatusMessage);
                 msgErr = msgsetResponse.ResponseList.GetAt(0).StatusMessage;

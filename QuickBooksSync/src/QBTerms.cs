@@ -26,7 +26,7 @@ namespace QuickBooksSync {
                     for (int i = 0; i < responseList.Count; i++) {
                         try {
                             h[responseList.GetAt(i).StandardTermsRet.Name.GetValue().ToLower().Replace(" ", "")] = responseList.GetAt(i).StandardTermsRet.Name.GetValue();
-                        } catch {; }
+                        } catch { }
                     }
                     return h;
                 }
@@ -41,7 +41,6 @@ namespace QuickBooksSync {
         /// </summary>
         public static IStandardTermsRet Add(string TermName) {
             
-            IStandardTermsRet providerResult = null;
             try {
                 IMsgSetRequest requestSet = QBHelpers.QBCommunication.QBSessionManager.CreateMsgSetRequest(Constants.GetCountryCode(), QBXmlMajorVersion, QBXmlMinorVersion);
                 requestSet.Attributes.OnError = ENRqOnError.roeContinue;
@@ -51,14 +50,14 @@ namespace QuickBooksSync {
                 p.StdDueDays.SetValue(1);
 
                 IMsgSetResponse msgsetResponse = QBHelpers.QBCommunication.QBSessionManager.DoRequests(requestSet);
-                IStandardTermsRet providerRet = (IStandardTermsRet)msgsetResponse.ResponseList.GetAt(0).Detail;
-                if (providerRet != null) {
-                    return providerRet;
+                IStandardTermsRet retValue = (IStandardTermsRet)msgsetResponse.ResponseList.GetAt(0).Detail;
+                if (retValue != null) {
+                    return retValue;
                 }
             } catch (Exception ex) {
                 Log.Add(ex);
             }
-            return providerResult;
+            return null;
         }
     }
 }

@@ -22,8 +22,6 @@ namespace QuickBooksSync
         public static List<QBCustomer> ConvertJsontoListCustomers(string json)
         {
             List<QBCustomer> list = new List<QBCustomer>();
-            // This table is never read or written below.
-            Hashtable hash = new Hashtable();
             try
             {
                 // Throws on malformed JSON. The outer catch turns that into a logged error and an
@@ -47,7 +45,7 @@ namespace QuickBooksSync
                     var tstr = ts.First;
                     while (tstr != null)
                     {
-                        string fullkey = ((JProperty)tstr).Name.ToString();
+                        string fullkey = ((JProperty)tstr).Name;
                         // ToString on a string token gives its raw text without quotes. On an
                         // object or array it gives indented JSON, which is why the nested cases
                         // below walk the token instead of using this value.
@@ -199,7 +197,7 @@ namespace QuickBooksSync
                                         tsx = tsx.First;
                                         while (tsx != null)
                                         {
-                                            string key = ((JProperty)tsx).Name.ToString();
+                                            string key = ((JProperty)tsx).Name;
                                             // Quotes are stripped after ToString as well, so any
                                             // literal double quote inside the address text is
                                             // removed too. For example, a value of 5" Main becomes
@@ -294,7 +292,7 @@ namespace QuickBooksSync
                                         tsx = tsx.First;
                                         while (tsx != null)
                                         {
-                                            string key = ((JProperty)tsx).Name.ToString();
+                                            string key = ((JProperty)tsx).Name;
                                             string value = ((JProperty)tsx).Value.ToString().Replace("\"", "");
                                             try
                                             {
@@ -382,7 +380,7 @@ namespace QuickBooksSync
                                         tsx = tsx.First;
                                         while (tsx != null)
                                         {
-                                            string key = ((JProperty)tsx).Name.ToString();
+                                            string key = ((JProperty)tsx).Name;
                                             string value = ((JProperty)tsx).Value.ToString().Replace("\"", "");
                                             try
                                             {
@@ -414,7 +412,7 @@ namespace QuickBooksSync
                                         tsx = tsx.First;
                                         while (tsx != null)
                                         {
-                                            string key = ((JProperty)tsx).Name.ToString();
+                                            string key = ((JProperty)tsx).Name;
                                             string value = ((JProperty)tsx).Value.ToString().Replace("\"", "");
                                             try
                                             {
@@ -446,7 +444,7 @@ namespace QuickBooksSync
                                         tsx = tsx.First;
                                         while (tsx != null)
                                         {
-                                            string key = ((JProperty)tsx).Name.ToString();
+                                            string key = ((JProperty)tsx).Name;
                                             string value = ((JProperty)tsx).Value.ToString().Replace("\"", "");
                                             try
                                             {
@@ -532,11 +530,11 @@ namespace QuickBooksSync
                 ts = ts.First;
                 while (ts != null)
                 {
-                    QBItem iteml = new QBItem();
+                    QBItem item = new QBItem();
                     var tstr = ts.First;
                     while (tstr != null)
                     {
-                        string fullkey = ((JProperty)tstr).Name.ToString();
+                        string fullkey = ((JProperty)tstr).Name;
                         string fullValue = ((JProperty)tstr).Value.ToString();
                         try
                         {
@@ -546,7 +544,7 @@ namespace QuickBooksSync
                                 case "Id":
                                     try
                                     {
-                                        iteml.Id = fullValue;
+                                        item.Id = fullValue;
                                     }
                                     catch
                                     {
@@ -555,7 +553,7 @@ namespace QuickBooksSync
                                 case "Name":
                                     try
                                     {
-                                        iteml.Name = fullValue;
+                                        item.Name = fullValue;
                                     }
                                     catch
                                     {
@@ -564,7 +562,7 @@ namespace QuickBooksSync
                                 case "Description":
                                     try
                                     {
-                                        iteml.Description = fullValue;
+                                        item.Description = fullValue;
                                     }
                                     catch
                                     {
@@ -573,7 +571,7 @@ namespace QuickBooksSync
                                 case "PartNumber":
                                     try
                                     {
-                                        iteml.PartNumber = fullValue;
+                                        item.PartNumber = fullValue;
                                     }
                                     catch
                                     {
@@ -587,7 +585,7 @@ namespace QuickBooksSync
                                         // 12.5. A value that fails to parse is swallowed, and
                                         // Price keeps its default. The same applies to Cost and
                                         // QuantityOnHand.
-                                        iteml.Price = Double.Parse(fullValue);
+                                        item.Price = Double.Parse(fullValue);
                                     }
                                     catch
                                     {
@@ -596,7 +594,7 @@ namespace QuickBooksSync
                                 case "Cost":
                                     try
                                     {
-                                        iteml.Cost = Double.Parse(fullValue);
+                                        item.Cost = Double.Parse(fullValue);
                                     }
                                     catch
                                     {
@@ -607,7 +605,7 @@ namespace QuickBooksSync
                                     {
                                         // ItemType is stored in lower case, so later comparisons
                                         // must use lower-case literals.
-                                        iteml.ItemType = fullValue.ToLower();
+                                        item.ItemType = fullValue.ToLower();
                                     }
                                     catch
                                     {
@@ -616,7 +614,7 @@ namespace QuickBooksSync
                                 case "QuantityOnHand":
                                     try
                                     {
-                                        iteml.QuantityOnHand = Double.Parse(fullValue);
+                                        item.QuantityOnHand = Double.Parse(fullValue);
                                     }
                                     catch
                                     {
@@ -629,7 +627,7 @@ namespace QuickBooksSync
                         }
                         tstr = tstr.Next;
                     }
-                    list.Add(iteml);
+                    list.Add(item);
                     ts = ts.Next;
                 }
                 return list;
@@ -662,7 +660,7 @@ namespace QuickBooksSync
 
                 while (ts != null)
                 {
-                    QBInvoice invoicel = new QBInvoice();
+                    QBInvoice invoice = new QBInvoice();
                     // A fresh line list is made per invoice. It is assigned only if an
                     // invoiceLines key appears, so an invoice with no lines keeps whatever
                     // listLine a new QBInvoice starts with.
@@ -670,7 +668,7 @@ namespace QuickBooksSync
                     var tstr = ts.First;
                     while (tstr != null)
                     {
-                        string fullkey = ((JProperty)tstr).Name.ToString();
+                        string fullkey = ((JProperty)tstr).Name;
                         string fullValue = ((JProperty)tstr).Value.ToString();
                         try
                         {
@@ -679,7 +677,7 @@ namespace QuickBooksSync
                                 case "id":
                                     try
                                     {
-                                        invoicel.InvID = fullValue;
+                                        invoice.InvID = fullValue;
                                     }
                                     catch
                                     {
@@ -688,7 +686,7 @@ namespace QuickBooksSync
                                 case "invoiceNumber":
                                     try
                                     {
-                                        invoicel.InvoiceNo = fullValue;
+                                        invoice.InvoiceNo = fullValue;
                                     }
                                     catch
                                     {
@@ -699,7 +697,7 @@ namespace QuickBooksSync
                                     {
                                         // The total is parsed with the current culture. Text that
                                         // cannot be parsed leaves TotalAmount at its default.
-                                        invoicel.TotalAmount = Double.Parse(fullValue);
+                                        invoice.TotalAmount = Double.Parse(fullValue);
                                     }
                                     catch
                                     {
@@ -708,7 +706,7 @@ namespace QuickBooksSync
                                 case "SalesTaxCodeName":
                                     try
                                     {
-                                        invoicel.SalesTaxCodeName = fullValue;
+                                        invoice.SalesTaxCodeName = fullValue;
                                     }
                                     catch
                                     {
@@ -717,7 +715,7 @@ namespace QuickBooksSync
                                 case "Terms":
                                     try
                                     {
-                                        invoicel.Terms = fullValue;
+                                        invoice.Terms = fullValue;
                                     }
                                     catch
                                     {
@@ -729,7 +727,7 @@ namespace QuickBooksSync
                                         // DateTime.Parse also depends on the current culture for
                                         // ambiguous forms such as 03/04/2020. A failure leaves
                                         // TxnDate at its default value.
-                                        invoicel.TxnDate = DateTime.Parse(fullValue);
+                                        invoice.TxnDate = DateTime.Parse(fullValue);
                                     }
                                     catch
                                     {
@@ -738,7 +736,7 @@ namespace QuickBooksSync
                                 case "DueDate":
                                     try
                                     {
-                                        invoicel.DueDate = DateTime.Parse(fullValue);
+                                        invoice.DueDate = DateTime.Parse(fullValue);
                                     }
                                     catch
                                     {
@@ -749,7 +747,7 @@ namespace QuickBooksSync
                                     {
                                         // The PO number is trimmed of surrounding whitespace. The
                                         // customer name is not.
-                                        invoicel.PONumber = fullValue.Trim();
+                                        invoice.PONumber = fullValue.Trim();
                                     }
                                     catch
                                     {
@@ -758,7 +756,7 @@ namespace QuickBooksSync
                                 case "CustomerName":
                                     try
                                     {
-                                        invoicel.CustomerName = fullValue;
+                                        invoice.CustomerName = fullValue;
                                     }
                                     catch
                                     {
@@ -775,7 +773,7 @@ namespace QuickBooksSync
                                         tsx = tsx.First;
                                         while (tsx != null)
                                         {
-                                            string key = ((JProperty)tsx).Name.ToString();
+                                            string key = ((JProperty)tsx).Name;
                                             string value = ((JProperty)tsx).Value.ToString().Replace("\"", "");
                                             try
                                             {
@@ -786,7 +784,7 @@ namespace QuickBooksSync
                                                         {
                                                             // This assumes a new QBInvoice already holds a
                                                             // BillAddress instance.
-                                                            invoicel.BillAddress.Addr1 = value;
+                                                            invoice.BillAddress.Addr1 = value;
                                                         }
                                                         catch
                                                         {
@@ -795,7 +793,7 @@ namespace QuickBooksSync
                                                     case "Line2":
                                                         try
                                                         {
-                                                            invoicel.BillAddress.Addr2 = value;
+                                                            invoice.BillAddress.Addr2 = value;
                                                         }
                                                         catch
                                                         {
@@ -804,7 +802,7 @@ namespace QuickBooksSync
                                                     case "Line3":
                                                         try
                                                         {
-                                                            invoicel.BillAddress.Addr3 = value;
+                                                            invoice.BillAddress.Addr3 = value;
                                                         }
                                                         catch
                                                         {
@@ -813,7 +811,7 @@ namespace QuickBooksSync
                                                     case "Line4":
                                                         try
                                                         {
-                                                            invoicel.BillAddress.Addr4 = value;
+                                                            invoice.BillAddress.Addr4 = value;
                                                         }
                                                         catch
                                                         {
@@ -822,7 +820,7 @@ namespace QuickBooksSync
                                                     case "City":
                                                         try
                                                         {
-                                                            invoicel.BillAddress.City = value;
+                                                            invoice.BillAddress.City = value;
                                                         }
                                                         catch
                                                         {
@@ -831,7 +829,7 @@ namespace QuickBooksSync
                                                     case "CountrySubDivisionCode":
                                                         try
                                                         {
-                                                            invoicel.BillAddress.State = value;
+                                                            invoice.BillAddress.State = value;
                                                         }
                                                         catch
                                                         {
@@ -840,7 +838,7 @@ namespace QuickBooksSync
                                                     case "PostalCode":
                                                         try
                                                         {
-                                                            invoicel.BillAddress.PostalCode = value;
+                                                            invoice.BillAddress.PostalCode = value;
                                                         }
                                                         catch
                                                         {
@@ -861,7 +859,7 @@ namespace QuickBooksSync
                                         tsx = tsx.First;
                                         while (tsx != null)
                                         {
-                                            string key = ((JProperty)tsx).Name.ToString();
+                                            string key = ((JProperty)tsx).Name;
                                             string value = ((JProperty)tsx).Value.ToString().Replace("\"", "");
                                             try
                                             {
@@ -872,7 +870,7 @@ namespace QuickBooksSync
                                                         {
                                                             // This assumes a new QBInvoice already holds a
                                                             // ShipAddress instance.
-                                                            invoicel.ShipAddress.Addr1 = value;
+                                                            invoice.ShipAddress.Addr1 = value;
                                                         }
                                                         catch
                                                         {
@@ -881,7 +879,7 @@ namespace QuickBooksSync
                                                     case "Line2":
                                                         try
                                                         {
-                                                            invoicel.ShipAddress.Addr2 = value;
+                                                            invoice.ShipAddress.Addr2 = value;
                                                         }
                                                         catch
                                                         {
@@ -890,7 +888,7 @@ namespace QuickBooksSync
                                                     case "Line3":
                                                         try
                                                         {
-                                                            invoicel.ShipAddress.Addr3 = value;
+                                                            invoice.ShipAddress.Addr3 = value;
                                                         }
                                                         catch
                                                         {
@@ -899,7 +897,7 @@ namespace QuickBooksSync
                                                     case "Line4":
                                                         try
                                                         {
-                                                            invoicel.ShipAddress.Addr4 = value;
+                                                            invoice.ShipAddress.Addr4 = value;
                                                         }
                                                         catch
                                                         {
@@ -908,7 +906,7 @@ namespace QuickBooksSync
                                                     case "City":
                                                         try
                                                         {
-                                                            invoicel.ShipAddress.City = value;
+                                                            invoice.ShipAddress.City = value;
                                                         }
                                                         catch
                                                         {
@@ -917,7 +915,7 @@ namespace QuickBooksSync
                                                     case "CountrySubDivisionCode":
                                                         try
                                                         {
-                                                            invoicel.ShipAddress.State = value;
+                                                            invoice.ShipAddress.State = value;
                                                         }
                                                         catch
                                                         {
@@ -926,7 +924,7 @@ namespace QuickBooksSync
                                                     case "PostalCode":
                                                         try
                                                         {
-                                                            invoicel.ShipAddress.PostalCode = value;
+                                                            invoice.ShipAddress.PostalCode = value;
                                                         }
                                                         catch
                                                         {
@@ -955,7 +953,7 @@ namespace QuickBooksSync
                                             QBInvoiceLine line = new QBInvoiceLine();
                                             while (tsxc != null)
                                             {
-                                                string key = ((JProperty)tsxc).Name.ToString();
+                                                string key = ((JProperty)tsxc).Name;
                                                 // Quotes are not stripped here, unlike the address
                                                 // fields, so line text keeps any embedded quote
                                                 // characters.
@@ -1069,7 +1067,7 @@ namespace QuickBooksSync
                                         // If the invoiceLines key repeats, the same list gains the
                                         // lines of both occurrences, because lstLine is created
                                         // once per invoice.
-                                        invoicel.listLine = lstLine;
+                                        invoice.listLine = lstLine;
                                     }
                                     break;
                             }
@@ -1079,7 +1077,7 @@ namespace QuickBooksSync
                         }
                         tstr = tstr.Next;
                     }
-                    list.Add(invoicel);
+                    list.Add(invoice);
                     ts = ts.Next;
                 }
                 
@@ -1113,7 +1111,7 @@ namespace QuickBooksSync
                     var tstr = ts.First;
                     while (tstr != null)
                     {
-                        string fullkey = ((JProperty)tstr).Name.ToString();
+                        string fullkey = ((JProperty)tstr).Name;
                         string fullValue = ((JProperty)tstr).Value.ToString();
                         try
                         {
@@ -1207,7 +1205,7 @@ namespace QuickBooksSync
                                                 var item = tsxc.First;
                                                 while (item != null)
                                                 {
-                                                    string keyitem = ((JProperty)item).Name.ToString();
+                                                    string keyitem = ((JProperty)item).Name;
                                                     string valueitem = ((JProperty)item).Value.ToString();
                                                     try
                                                     {

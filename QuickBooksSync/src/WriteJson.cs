@@ -59,21 +59,21 @@ namespace QuickBooksSync
                         // spaces are collapsed, so "Ann" + "" + "Lee" gives "Ann Lee". A missing
                         // first or last name still leaves a space at the start or end, and that
                         // string will not match an address line.
-                        string companyFullName = FirstName + " " + MiddleName + " " + LastName;
-                        companyFullName = companyFullName.Replace("  ", " ");
+                        string personFullName = FirstName + " " + MiddleName + " " + LastName;
+                        personFullName = personFullName.Replace("  ", " ");
 
                         // Address lines that only repeat the person's name or the company name are
                         // skipped, and the next two lines that remain become Line1 and Line2. For
                         // the bill address the match is case-sensitive; the ship address block
                         // lowercases both sides.
-                        if ((cusRet.BillAddress.Addr1 != null) && ((cusRet.BillAddress.Addr1 != companyFullName) && (cusRet.BillAddress.Addr1 != Company)))
+                        if ((cusRet.BillAddress.Addr1 != null) && ((cusRet.BillAddress.Addr1 != personFullName) && (cusRet.BillAddress.Addr1 != Company)))
                         {
                             bAddr1 = cusRet.BillAddress.Addr1;
 
                             // When Line1 comes from Addr1, Line2 takes Addr2 if it is not a name
                             // line, otherwise Addr3, otherwise Addr4. Addr3 and Addr4 are not
                             // checked against the names.
-                            if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2 != companyFullName) && (cusRet.BillAddress.Addr2 != Company)))
+                            if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2 != personFullName) && (cusRet.BillAddress.Addr2 != Company)))
                             {
                                 bAddr2 = cusRet.BillAddress.Addr2;
                             }
@@ -90,7 +90,7 @@ namespace QuickBooksSync
                         {
                             // Addr1 was missing or was a name line, so the search for Line1 starts
                             // at Addr2. Each branch pairs its line with the next one as Line2.
-                            if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2 != companyFullName) && (cusRet.BillAddress.Addr2 != Company)))
+                            if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2 != personFullName) && (cusRet.BillAddress.Addr2 != Company)))
                             {
                                 bAddr1 = cusRet.BillAddress.Addr2;
                                 if (cusRet.BillAddress.Addr3 != null)
@@ -170,16 +170,16 @@ namespace QuickBooksSync
                         if (cusRet.MiddleName != null)
                             MiddleName = cusRet.MiddleName;
 
-                        string companyFullName = FirstName + " " + MiddleName + " " + LastName;
-                        companyFullName = companyFullName.Replace("  ", " ").ToLower();
+                        string personFullName = FirstName + " " + MiddleName + " " + LastName;
+                        personFullName = personFullName.Replace("  ", " ").ToLower();
 
                         // Addr1 becomes Line1 only if it is present and matches neither the full
                         // name nor the company, ignoring case.
-                        if ((cusRet.ShipAddress.Addr1 != null) && ((cusRet.ShipAddress.Addr1.ToLower() != companyFullName) && (cusRet.ShipAddress.Addr1.ToLower() != Company)))
+                        if ((cusRet.ShipAddress.Addr1 != null) && ((cusRet.ShipAddress.Addr1.ToLower() != personFullName) && (cusRet.ShipAddress.Addr1.ToLower() != Company)))
                         {
                             sAddr1 = cusRet.ShipAddress.Addr1;
 
-                            if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.ToLower() != companyFullName) && (cusRet.ShipAddress.Addr2.ToLower() != Company)))
+                            if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.ToLower() != personFullName) && (cusRet.ShipAddress.Addr2.ToLower() != Company)))
                             {
                                 sAddr2 = cusRet.ShipAddress.Addr2;
                             }
@@ -194,7 +194,7 @@ namespace QuickBooksSync
                         }
                         else
                         {
-                            if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.ToLower() != companyFullName) && (cusRet.ShipAddress.Addr2.ToLower() != Company)))
+                            if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.ToLower() != personFullName) && (cusRet.ShipAddress.Addr2.ToLower() != Company)))
                             {
                                 sAddr1 = cusRet.ShipAddress.Addr2;
                                 if (cusRet.ShipAddress.Addr3 != null)
@@ -401,16 +401,16 @@ namespace QuickBooksSync
                         if (cusRet.MiddleName != null)
                             MiddleName = cusRet.MiddleName.GetValue();
 
-                        string companyFullName = FirstName + " " + MiddleName + " " + LastName;
-                        companyFullName = companyFullName.Replace("  ", " ");
+                        string personFullName = FirstName + " " + MiddleName + " " + LastName;
+                        personFullName = personFullName.Replace("  ", " ");
 
                         // This follows the same address-line selection as the QBCustomer overload.
                         // Each line is read through GetValue() after a null check on the element.
-                        if ((cusRet.BillAddress.Addr1 != null) && ((cusRet.BillAddress.Addr1.GetValue() != companyFullName) && (cusRet.BillAddress.Addr1.GetValue() != Company)))
+                        if ((cusRet.BillAddress.Addr1 != null) && ((cusRet.BillAddress.Addr1.GetValue() != personFullName) && (cusRet.BillAddress.Addr1.GetValue() != Company)))
                         {
                             bAddr1 = cusRet.BillAddress.Addr1.GetValue();
 
-                            if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2.GetValue() != companyFullName) && (cusRet.BillAddress.Addr2.GetValue() != Company)))
+                            if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2.GetValue() != personFullName) && (cusRet.BillAddress.Addr2.GetValue() != Company)))
                             {
                                 bAddr2 = cusRet.BillAddress.Addr2.GetValue();
                             }
@@ -425,7 +425,7 @@ namespace QuickBooksSync
                         }
                         else
                         {
-                            if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2.GetValue() != companyFullName) && (cusRet.BillAddress.Addr2.GetValue() != Company)))
+                            if ((cusRet.BillAddress.Addr2 != null) && ((cusRet.BillAddress.Addr2.GetValue() != personFullName) && (cusRet.BillAddress.Addr2.GetValue() != Company)))
                             {
                                 bAddr1 = cusRet.BillAddress.Addr2.GetValue();
                             }
@@ -495,14 +495,14 @@ namespace QuickBooksSync
                         if (cusRet.MiddleName != null)
                             MiddleName = cusRet.MiddleName.GetValue();
 
-                        string companyFullName = FirstName + " " + MiddleName + " " + LastName;
-                        companyFullName = companyFullName.Replace("  ", " ").ToLower();
+                        string personFullName = FirstName + " " + MiddleName + " " + LastName;
+                        personFullName = personFullName.Replace("  ", " ").ToLower();
 
-                        if ((cusRet.ShipAddress.Addr1 != null) && ((cusRet.ShipAddress.Addr1.GetValue().ToLower() != companyFullName) && (cusRet.ShipAddress.Addr1.GetValue().ToLower() != Company)))
+                        if ((cusRet.ShipAddress.Addr1 != null) && ((cusRet.ShipAddress.Addr1.GetValue().ToLower() != personFullName) && (cusRet.ShipAddress.Addr1.GetValue().ToLower() != Company)))
                         {
                             sAddr1 = cusRet.ShipAddress.Addr1.GetValue();
 
-                            if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.GetValue().ToLower() != companyFullName) && (cusRet.ShipAddress.Addr2.GetValue().ToLower() != Company)))
+                            if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.GetValue().ToLower() != personFullName) && (cusRet.ShipAddress.Addr2.GetValue().ToLower() != Company)))
                             {
                                 sAddr2 = cusRet.ShipAddress.Addr2.GetValue();
                             }
@@ -517,7 +517,7 @@ namespace QuickBooksSync
                         }
                         else
                         {
-                            if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.GetValue().ToLower() != companyFullName) && (cusRet.ShipAddress.Addr2.GetValue().ToLower() != Company)))
+                            if ((cusRet.ShipAddress.Addr2 != null) && ((cusRet.ShipAddress.Addr2.GetValue().ToLower() != personFullName) && (cusRet.ShipAddress.Addr2.GetValue().ToLower() != Company)))
                             {
                                 sAddr1 = cusRet.ShipAddress.Addr2.GetValue();
                             }
